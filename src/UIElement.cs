@@ -563,12 +563,12 @@ namespace Vectorius {
 			// restarted again in alpha blend mode before anything else draws or later elements
 			// blend wrongly.
 			global.sprite_batch.End();
-			global.sprite_batch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+			global.sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
 			DrawBoxGradientUpDown(c2, (Vector2.UnitX * 640 + Vector2.UnitY * 673), 576 * smaller, 10f * (2 - larger));
 
 			global.sprite_batch.End();
-			global.sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+			global.sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			// if powered, add a little text that says so
 			if(global.star_powered) {

@@ -546,8 +546,8 @@ namespace Vectorius
             large_font = Content.Load<SpriteFont>("LargeFont");
             global.large_font = large_font;
 
-            target1 = new RenderTarget2D(GraphicsDevice, 1280, 720, 0, SurfaceFormat.Color);
-            target2 = new RenderTarget2D(GraphicsDevice, 640, 360, 0, SurfaceFormat.Color);
+            target1 = new RenderTarget2D(GraphicsDevice, 1280, 720, false, SurfaceFormat.Color, DepthFormat.None);
+            target2 = new RenderTarget2D(GraphicsDevice, 640, 360, false, SurfaceFormat.Color, DepthFormat.None);
         }
 
         protected override void UnloadContent()
@@ -3288,16 +3288,16 @@ namespace Vectorius
         {
             base.GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
             
-            sprite_batch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             // The gradient is drawn additively at screen center, scaled 2x, under everything else.
             sprite_batch.Draw(textures[global.bg_texture_index], new Vector2(640.0f, 360.0f), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
             sprite_batch.End();
             
-            sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             DrawUIBase();
             sprite_batch.End();
             DrawBackground();
-            sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             DrawLowerParticles();
             DrawUIBack();
             DrawUpperParticles();
@@ -3310,15 +3310,15 @@ namespace Vectorius
         {
             base.GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
 
-            sprite_batch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             sprite_batch.Draw(textures[global.bg_texture_index], new Vector2(640.0f, 360.0f), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
             sprite_batch.End();
             
-            sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             DrawUIBase();
             sprite_batch.End();
             DrawBackground();
-            sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             DrawPlayerRings();
             DrawLowerParticles();
             DrawUIBack();
@@ -3335,7 +3335,7 @@ namespace Vectorius
         private void DrawBackground()
         {
             Color sun_color = Color.Lerp(global.C_white, global.C_blue1, 0.5f);
-            sprite_batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             for (int i = 0; i < particle_manager[(int)ParticleType.PT_SPIN1_BG].MAX_PARTICLES; ++i)
             {
                 if (particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].alive)
