@@ -295,17 +295,17 @@ namespace Vectorius
         SP_NUM_SPAWN_PATTERNS
     };
 
-    public enum UILayerTypes
+    public enum UILayer
     {
-        LAYER_BASE1,
-        LAYER_BACK1,
-        LAYER_TOP1,
-        LAYER_TOP2,
+        UIL_BASE,
+        UIL_BACK,
+        UIL_MIDDLE,
+        UIL_FRONT,
 
         /// <summary>
         /// Keep last; its value, 4, is the number of layers.
         /// </summary>
-        NUM_LAYER_TYPES
+        UIL_NUM
     };
 
     public enum UIElementType
@@ -345,24 +345,57 @@ namespace Vectorius
         UI_NUM_UIELEMENT_TYPES
     };
 
+    /// <summary>
+    /// One particle pool per member, indexing global.particle_manager; the ParticleManager
+    /// constructor gives each its texture. PT_GLOW_BG, PT_RING_BG and PT_FLASH are drawn beneath
+    /// items and enemies, PT_SPIN1_BG with the background, the rest above enemies.
+    /// </summary>
     public enum ParticleType
     {
-        EXPLOSION_DOT,
-        EXPLOSION_ARC,
-        EXPLOSION_STREAK,
-        EXPLOSION_RING,
+        PT_GLOW_FG,
+        PT_RING_BG,
+        PT_FLASH,
+        PT_RING_FG,
 
-        STAR,
+        PT_SPIN1,
 
-        BULLET_TRAIL,
-        SUNBEAMS,
+        PT_GLOW_BG,
+        PT_SPINNER,
 
-        BACKGROUND,
+        PT_SPIN1_BG,
 
         /// <summary>
         /// Keep last so it counts the particle kinds.
         /// </summary>
-        NUM_PARTICLE_TYPES
+        PT_NUM
+    };
+
+    /// <summary>
+    /// Listed in menu order, so a value is both the difficulty index and its menu entry.
+    /// </summary>
+    public enum Difficulty
+    {
+        D_RELAXED,
+        D_MODERATE,
+        D_NORMAL,
+        D_HARD,
+        D_EXPERT,
+        D_LIGHTNING,
+        D_ARMORED,
+
+        /// <summary>
+        /// Keep last so it counts the difficulties.
+        /// </summary>
+        D_NUM
+    };
+
+    /// <summary>
+    /// Compared with the held-frame counts in ControllerState, where 1 marks a new press.
+    /// </summary>
+    public enum BState
+    {
+        Released = 0,
+        Pressed = 1
     };
 
     public enum VibrationType

@@ -34,9 +34,9 @@ namespace Vectorius {
 
             // Raise the background flash by 0.2, with 0.2 as the minimum.
             global.bg_fill_flash = MathHelper.Max(global.bg_fill_flash + 0.2f, 0.2f);
-            global.particle_manager[(int)GlobalParticlePool.MED_BLOOM].PushParticles(position, 200.0f, 3.0f);
-            global.particle_manager[(int)GlobalParticlePool.STARS].CreateParticles(position, 10, 0.03f, 0.1f, 0.03f, 0.05f, 3.5f, 4.5f, color, global.C_white, 2.5f, 3.0f);
-            global.particle_manager[(int)GlobalParticlePool.ENEMY_EXPLODE].CreateParticles(position, 100, 4.0f, 10.0f, 0.05f, 0.05f, 0.1f, -0.006f, color, global.C_white);
+            global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, 200.0f, 3.0f);
+            global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 10, 0.03f, 0.1f, 0.03f, 0.05f, 3.5f, 4.5f, color, global.C_white, 2.5f, 3.0f);
+            global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, 100, 4.0f, 10.0f, 0.05f, 0.05f, 0.1f, -0.006f, color, global.C_white);
 
             // The item stays alive until MaybeDie fades it out, so the slot stays taken during the
             // effect.
@@ -177,7 +177,7 @@ namespace Vectorius {
 
             item_num = i_num;
 
-            global.particle_manager[(int)GlobalParticlePool.STARS].CreateParticles(position, 10, 1.0f, 1.3f, -0.03f, -0.015f, -5.0f, -3.5f, color, global.C_white, 0.0f, 0.0f);
+            global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 10, 1.0f, 1.3f, -0.03f, -0.015f, -5.0f, -3.5f, color, global.C_white, 0.0f, 0.0f);
 
         }
 
@@ -205,7 +205,7 @@ namespace Vectorius {
             if (glow_delay <= 0) {
                 // Star bombs glow every 5 updates, other items every 3.
                 if ((int)type > (int)ItemType.IT_HEAL) {
-                    global.particle_manager[(int)GlobalParticlePool.STAR_BOMBS].CreateParticles(
+                    global.particle_manager[(int)ParticleType.PT_SPIN1].CreateParticles(
                         position,
                         1,
                         Vector2.Zero,
@@ -223,7 +223,7 @@ namespace Vectorius {
                     glow_delay = 5;
                 }
                 else {
-                    global.particle_manager[(int)GlobalParticlePool.STARS].CreateParticles(
+                    global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(
                         position,
                         1,
                         Vector2.Zero,

@@ -125,14 +125,14 @@ namespace Vectorius
 
             switch (type)
             {
-                case ParticleType.EXPLOSION_DOT: texture_index = 9; break;
-                case ParticleType.EXPLOSION_ARC: texture_index = 72; break;
-                case ParticleType.EXPLOSION_RING: texture_index = 13; break;
-                case ParticleType.EXPLOSION_STREAK: texture_index = 34; break;
-                case ParticleType.STAR: texture_index = 70; break;
-                case ParticleType.BULLET_TRAIL: texture_index = 35; break;
-                case ParticleType.SUNBEAMS: texture_index = 77; break;
-                case ParticleType.BACKGROUND: texture_index = 23; break;
+                case ParticleType.PT_GLOW_FG: texture_index = 9; break;
+                case ParticleType.PT_RING_BG: texture_index = 72; break;
+                case ParticleType.PT_RING_FG: texture_index = 13; break;
+                case ParticleType.PT_FLASH: texture_index = 34; break;
+                case ParticleType.PT_SPIN1: texture_index = 70; break;
+                case ParticleType.PT_GLOW_BG: texture_index = 35; break;
+                case ParticleType.PT_SPINNER: texture_index = 77; break;
+                case ParticleType.PT_SPIN1_BG: texture_index = 23; break;
             }
         }
 

@@ -145,7 +145,7 @@ namespace Vectorius
             {
                 case ProjectileType.PT_PLAYER_SPREAD:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_SPREAD;
+                    texture_index = (int)TextureList.WEAPON_FIRE4;
 
                     global.stats_shots_fired++;
                     speed = 18;
@@ -176,7 +176,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_HUNTER:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_HUNTER;
+                    texture_index = (int)TextureList.WEAPON_FIRE2;
 
                     global.stats_shots_fired++;
                     speed = 13;
@@ -213,7 +213,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_IMPULSE:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_IMPULSE;
+                    texture_index = (int)TextureList.WEAPON_FIRE5;
 
                     global.stats_shots_fired++;
                     // Impulse starts at its top speed and has friction, so it slows toward
@@ -249,7 +249,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_LANCER:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_LANCER;
+                    texture_index = (int)TextureList.WEAPON_FIRE3;
 
                     global.stats_shots_fired++;
                     speed = 20;
@@ -278,7 +278,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_VULCAN:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_VULCAN;
+                    texture_index = (int)TextureList.WEAPON_FIRE1;
 
                     global.stats_shots_fired++;
                     speed = 28;
@@ -306,7 +306,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_REFLEX:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_REFLEX;
+                    texture_index = (int)TextureList.WEAPON_FIRE6;
 
                     global.stats_shots_fired++;
                     speed = 16;
@@ -338,7 +338,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_PLAYER_SWARM:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_LANCER;
+                    texture_index = (int)TextureList.WEAPON_FIRE3;
 
                     global.stats_shots_fired++;
                     // Swarm starts slowly at a random speed of 7 to 9. Its 8 second timer gives
@@ -377,7 +377,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_COWARD:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_ENEMY2;
+                    texture_index = (int)TextureList.WEAPON_FIRE8;
 
                     global.stats_shots_fired++;
                     // Every enemy shot speed is scaled by the difficulty table. For example, a
@@ -399,7 +399,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_COWARD2:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_ENEMY2;
+                    texture_index = (int)TextureList.WEAPON_FIRE8;
 
                     global.stats_shots_fired++;
                     speed = 8.5f * global.d_proj_speed[global.difficulty];
@@ -419,7 +419,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_TANK:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_ENEMY3;
+                    texture_index = (int)TextureList.WEAPON_FIRE9;
 
                     global.stats_shots_fired++;
                     speed = 8 * global.d_proj_speed[global.difficulty];
@@ -439,7 +439,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_TANK2:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_ENEMY3;
+                    texture_index = (int)TextureList.WEAPON_FIRE9;
 
                     global.stats_shots_fired++;
                     speed = 9 * global.d_proj_speed[global.difficulty];
@@ -459,7 +459,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_HULK:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_LANCER;
+                    texture_index = (int)TextureList.WEAPON_FIRE3;
 
                     rotation = rotation2 = rot;
                     global.stats_shots_fired++;
@@ -479,7 +479,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_HULK2:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_LANCER;
+                    texture_index = (int)TextureList.WEAPON_FIRE3;
 
                     rotation = rotation2 = rot;
                     global.stats_shots_fired++;
@@ -499,7 +499,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_BLASTER:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_HUNTER;
+                    texture_index = (int)TextureList.WEAPON_FIRE2;
 
                     global.stats_shots_fired++;
                     speed = 11 * global.d_proj_speed[global.difficulty];
@@ -522,7 +522,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_BLASTER2:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_HUNTER;
+                    texture_index = (int)TextureList.WEAPON_FIRE2;
 
                     global.stats_shots_fired++;
                     speed = 12 * global.d_proj_speed[global.difficulty];
@@ -544,7 +544,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_BOSS1:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_LANCER;
+                    texture_index = (int)TextureList.WEAPON_FIRE3;
 
                     global.stats_shots_fired++;
                     speed = 12 * global.d_proj_speed[global.difficulty];
@@ -564,7 +564,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_BOSS2:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_ENEMY2;
+                    texture_index = (int)TextureList.WEAPON_FIRE8;
 
                     global.stats_shots_fired++;
                     speed = 9.5f * global.d_proj_speed[global.difficulty];
@@ -584,7 +584,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_BOSS3:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_HUNTER;
+                    texture_index = (int)TextureList.WEAPON_FIRE2;
 
                     global.stats_shots_fired++;
                     speed = 14 * global.d_proj_speed[global.difficulty];
@@ -604,7 +604,7 @@ namespace Vectorius
 
                 case ProjectileType.PT_ENEMY_B3_SAT:
 
-                    texture_index = (int)TextureOrder.TO_PROJ_VULCAN;
+                    texture_index = (int)TextureList.WEAPON_FIRE1;
 
                     global.stats_shots_fired++;
                     speed = 15 * global.d_proj_speed[global.difficulty];

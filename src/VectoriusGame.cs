@@ -3275,11 +3275,11 @@ namespace Vectorius
 			// An average above 9.9 ms flags running_slow.
 			if ( global.profile_draw2 > 9.9f )
 			{
-				running_slow = true;
+				running_slow = global.running_slowly = true;
 			}
 			else
 			{
-				running_slow = false;
+				running_slow = global.running_slowly = false;
 			}
 
         }

@@ -92,7 +92,7 @@ namespace Vectorius
 			switch ( type )
 			{
 			case EnemyType.ET_FLOATER:
-				texture_index = (int) TextureName.IMG_FLOATER;
+				texture_index = (int) TextureList.ENEMY_FLOATER;
 				scale.X = 0.32f;
 				scale.Y = 0.32f;
 				max_speed = 13.0f * global.d_move_speed[global.difficulty];
@@ -114,7 +114,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_FLOATER2:
-				texture_index = (int) TextureName.IMG_FLOATER2;
+				texture_index = (int) TextureList.ENEMY_FLOATER2;
 				scale.X = 0.4f;
 				scale.Y = 0.4f;
 				max_speed = 15.0f * global.d_move_speed[global.difficulty];
@@ -135,7 +135,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_COWARD:
-				texture_index = (int) TextureName.IMG_COWARD;
+				texture_index = (int) TextureList.ENEMY_COWARD;
 				scale.X = 0.36f;
 				scale.Y = 0.36f;
 				size = 25.0f;
@@ -158,7 +158,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_COWARD2:
-				texture_index = (int) TextureName.IMG_COWARD2;
+				texture_index = (int) TextureList.ENEMY_COWARD2;
 				scale.X = 0.35f;
 				scale.Y = 0.35f;
 				size = 20.0f;
@@ -180,7 +180,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_TANK:
-				texture_index = (int) TextureName.IMG_TANK;
+				texture_index = (int) TextureList.ENEMY_TANK;
 				scale.X = 0.4f;
 				scale.Y = 0.4f;
 				size = 30.0f;
@@ -201,7 +201,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_TANK2:
-				texture_index = (int) TextureName.IMG_TANK2;
+				texture_index = (int) TextureList.ENEMY_TANK2;
 				scale.X = 0.45f;
 				scale.Y = 0.45f;
 				size = 34.0f;
@@ -223,7 +223,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BOULDER:
-				texture_index = (int) TextureName.IMG_BOULDER;
+				texture_index = (int) TextureList.ENEMY_BOULDER;
 				scale.X = 1.0f;
 				scale.Y = 1.0f;
 				size = 33.0f;
@@ -243,7 +243,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_WANDERER:
-				texture_index = (int) TextureName.IMG_WANDERER;
+				texture_index = (int) TextureList.ENEMY_WANDERER;
 				scale.X = 0.5f;
 				scale.Y = 0.5f;
 				size = 37.0f;
@@ -266,7 +266,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_RANDOMIZER:
-				texture_index = (int) TextureName.IMG_RANDOMIZER;
+				texture_index = (int) TextureList.ENEMY_RANDOMIZER;
 				alpha = 0.3f;
 				scale.X = 0.25f;
 				scale.Y = 0.25f;
@@ -291,7 +291,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_SPIDER:
-				texture_index = (int) TextureName.IMG_SPIDER;
+				texture_index = (int) TextureList.ENEMY_SPIDER;
 				scale.X = 0.4f;
 				scale.Y = 0.4f;
 				max_speed = 8.0f * global.d_move_speed[global.difficulty];
@@ -316,7 +316,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_STREAKER:
-				texture_index = (int) TextureName.IMG_STREAKER;
+				texture_index = (int) TextureList.ENEMY_STREAKER;
 				scale.X = 0.32f;
 				scale.Y = 0.4f;
 				size = 25.0f;
@@ -338,7 +338,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_STREAKER2:
-				texture_index = (int) TextureName.IMG_STREAKER2;
+				texture_index = (int) TextureList.ENEMY_STREAKER2;
 				scale.X = 0.35f;
 				scale.Y = 0.45f;
 				size = 30.0f;
@@ -361,7 +361,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_HULK:
-				texture_index = (int) TextureName.IMG_HULK;
+				texture_index = (int) TextureList.ENEMY_HULK;
 				scale.X = 0.5f;
 				scale.Y = 0.5f;
 				size = 30.0f;
@@ -384,7 +384,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_HULK2:
-				texture_index = (int) TextureName.IMG_HULK2;
+				texture_index = (int) TextureList.ENEMY_HULK2;
 				scale.X = 0.6f;
 				scale.Y = 0.6f;
 				size = 36.0f;
@@ -407,7 +407,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_HORDE:
-				texture_index = (int) TextureName.IMG_HORDE;
+				texture_index = (int) TextureList.ENEMY_HORDE;
 				scale.X = 0.3f;
 				scale.Y = 0.3f;
 				size = 20.0f;
@@ -429,7 +429,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_CREEPER:
-				texture_index = (int) TextureName.IMG_CREEPER;
+				texture_index = (int) TextureList.ENEMY_CREEPER;
 				scale.X = 0.55f;
 				scale.Y = 0.55f;
 				size = 35.0f;
@@ -455,7 +455,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BLASTER:
-				texture_index = (int) TextureName.IMG_BLASTER;
+				texture_index = (int) TextureList.ENEMY_BLASTER;
 				scale.X = 0.55f;
 				scale.Y = 0.55f;
 				size = 35.0f;
@@ -479,7 +479,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BLASTER2:
-				texture_index = (int) TextureName.IMG_BLASTER2;
+				texture_index = (int) TextureList.ENEMY_BLASTER2;
 				scale.X = 0.625f;
 				scale.Y = 0.625f;
 				size = 40.0f;
@@ -503,7 +503,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BOSS1:
-				texture_index = (int) TextureName.IMG_BOSS1;
+				texture_index = (int) TextureList.ENEMY_BOSS1;
 				scale.X = 0.6f;
 				scale.Y = 0.6f;
 				size = 70.0f;
@@ -531,7 +531,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BOSS2:
-				texture_index = (int) TextureName.IMG_BOSS2;
+				texture_index = (int) TextureList.ENEMY_BOSS2;
 				scale.X = 0.666667f;
 				scale.Y = 0.666667f;
 				size = 80.0f;
@@ -559,7 +559,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BOSS3:
-				texture_index = (int) TextureName.IMG_BOSS3;
+				texture_index = (int) TextureList.ENEMY_BOSS3;
 				scale.X = 0.75f;
 				scale.Y = 0.75f;
 				size = 90.0f;
@@ -588,7 +588,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_B1_FLOATER:
-				texture_index = (int) TextureName.IMG_FLOATER;
+				texture_index = (int) TextureList.ENEMY_FLOATER;
 				alpha = 0.3f;
 				scale.X = 0.25f;
 				scale.Y = 0.25f;
@@ -612,7 +612,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_B3_SAT:
-				texture_index = (int) TextureName.IMG_SATELLITE;
+				texture_index = (int) TextureList.ENEMY_B3_SAT;
 				scale.X = 0.5f;
 				scale.Y = 0.5f;
 				size = 30.0f;
@@ -639,7 +639,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_B3_HORDE:
-				texture_index = (int) TextureName.IMG_HORDE;
+				texture_index = (int) TextureList.ENEMY_HORDE;
 				scale.X = 0.35f;
 				scale.Y = 0.35f;
 				size = 23.0f;
@@ -662,7 +662,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_B2_PROJ:
-				texture_index = (int) TextureName.IMG_BOSS2PROJ;
+				texture_index = (int) TextureList.ENEMY_B2_PROJ;
 				alpha = 1.0f;
 				scale.X = 0.25f;
 				scale.Y = 0.35f;
@@ -714,7 +714,7 @@ namespace Vectorius
 				{
 					global.particle_manager[3].CreateParticles ( position, 
 						global.running_slowly ? 1 + explosion_dots / 50 : 2 + explosion_dots / 30, 
-						0.4f + size * 0.01f, 0.8f + size * 0.01f, -0.04f, -0.025f, -3.0f, -1.5f, c1:color, c2:color2, r1:0.0f, r2:0.0f );
+						0.4f + size * 0.01f, 0.8f + size * 0.01f, -0.04f, -0.025f, -3.0f, -1.5f, clr_1:color, clr_2:color2, a_min:0.0f, a_max:0.0f );
 					
 					global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
 						-3.0f, 0.0f, 0.0f, 0.05f, Vector2.One * (0.3f + size * 0.01f), 
