@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
@@ -47,8 +48,15 @@ namespace Vectorius.Tests
 
         public readonly VectoriusGame Game = new VectoriusGame();
 
+        /// <summary>
+        /// Every game made, kept reachable: a game left to the collector has its SDL window and
+        /// platform finalized on the finalizer thread while the next game runs, which crashes.
+        /// </summary>
+        private static readonly List<VectoriusGame> games = new List<VectoriusGame>();
+
         private GameRun()
         {
+            games.Add(Game);
             pads ??= new VirtualPad[] { VirtualPad.Attach(), VirtualPad.Attach() };
             foreach (VirtualPad pad in pads)
             {
