@@ -109,11 +109,13 @@ namespace Vectorius.Tests
         }
 
         /// <summary>
-        /// From the intro through the control screen, pad one pressing Start, to the main menu
-        /// ready for input.
+        /// To the main menu the quick way a player can take: Start skips the intro, Start again
+        /// on the control screen, until the menu is ready for input.
         /// </summary>
         public void ToMainMenu()
         {
+            Step(2);
+            Press(PadButton.Start);
             StepUntil(() => State == GameState.GS_CONTROL && Get<int>("sub_state") == 2);
             Press(PadButton.Start);
             StepUntil(() => State == GameState.GS_MAIN_MENU && Get<int>("sub_state") == 2);

@@ -8,24 +8,11 @@ namespace Vectorius.Tests
     public class PlayTests
     {
         /// <summary>
-        /// To the main menu the quick way a player can take: Start skips the intro, Start again
-        /// on the control screen.
-        /// </summary>
-        private static void ToMenu(GameRun run)
-        {
-            run.Step(2);
-            run.Press(PadButton.Start);
-            run.StepUntil(() => run.State == GameState.GS_CONTROL && Sub(run) == 2);
-            run.Press(PadButton.Start);
-            run.StepUntil(() => run.State == GameState.GS_MAIN_MENU && Sub(run) == 2);
-        }
-
-        /// <summary>
         /// Main menu, CAMPAIGN, WAVE 1, NORMAL, until the wave is spawning.
         /// </summary>
         private static void ToWave(GameRun run)
         {
-            ToMenu(run);
+            run.ToMainMenu();
             run.Press(PadButton.A);
             run.StepUntil(() => Sub(run) == 2);
             run.Press(PadButton.A);
@@ -54,7 +41,7 @@ namespace Vectorius.Tests
             GameRun.Play(run =>
             {
                 Global g = run.Global;
-                ToMenu(run);
+                run.ToMainMenu();
                 run.Press(PadButton.A);
                 Assert.Equal(GameState.GS_CAMPAIGN_SELECT, run.State);
                 run.StepUntil(() => Sub(run) == 2);
@@ -104,7 +91,7 @@ namespace Vectorius.Tests
             GameRun.Play(run =>
             {
                 Global g = run.Global;
-                ToMenu(run);
+                run.ToMainMenu();
                 g.unlock_challenge_1 = true;
                 run.Press(PadButton.Down);
                 run.Press(PadButton.A);

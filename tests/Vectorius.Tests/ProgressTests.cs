@@ -23,7 +23,7 @@ namespace Vectorius.Tests
             string root = SaveRoot();
             GameRun.Play(run =>
             {
-                ToMenu(run);
+                run.ToMainMenu();
                 Assert.True(run.Global.trial_mode);
                 Assert.Null(run.Get<SharedSaveDevice>("sharedSaveDevice"));
                 // BUY NOW, the extra last entry: nobody is signed in, so no purchase is offered.
@@ -67,7 +67,7 @@ namespace Vectorius.Tests
             {
                 GameRun.Play(run =>
                 {
-                    ToMenu(run);
+                    run.ToMainMenu();
                     run.Step();
                     Assert.True(run.Get<SharedSaveDevice>("sharedSaveDevice").IsReady);
                     Assert.False(run.Global.trial_mode);
@@ -84,7 +84,7 @@ namespace Vectorius.Tests
                 });
                 GameRun.Play(run =>
                 {
-                    ToMenu(run);
+                    run.ToMainMenu();
                     run.Step();
                     Assert.True(run.Global.unlock_wave_21 && run.Global.unlock_challenge_3);
                     Assert.False(run.Global.unlock_wave_11 || run.Global.unlock_lightning);
@@ -94,7 +94,7 @@ namespace Vectorius.Tests
                 File.WriteAllText(file, "<GameSaveData><unlock_wave_21>true");
                 GameRun.Play(run =>
                 {
-                    ToMenu(run);
+                    run.ToMainMenu();
                     run.Step();
                     Assert.False(run.Global.unlock_wave_21);
                     Assert.Equal(0, run.Global.stats[0].scores[0]);
@@ -111,7 +111,7 @@ namespace Vectorius.Tests
         {
             GameRun.Play(run =>
             {
-                ToMenu(run);
+                run.ToMainMenu();
                 Pick(run, PadButton.A, PadButton.A, PadButton.A);
                 run.Global.wave_num = 4;
                 StartWave(run);
@@ -131,7 +131,7 @@ namespace Vectorius.Tests
             GameRun.Play(run =>
             {
                 Global g = run.Global;
-                ToMenu(run);
+                run.ToMainMenu();
                 g.unlock_challenge_1 = g.unlock_challenge_2 = true;
                 Pick(run, PadButton.Down, PadButton.A, PadButton.Down, PadButton.A, PadButton.A);
                 Assert.Equal(1, g.challenge);
@@ -286,16 +286,6 @@ namespace Vectorius.Tests
             string root = Directory.CreateTempSubdirectory("vectorius-saves").FullName;
             Environment.SetEnvironmentVariable("EASYSTORAGE_ROOT", root);
             return root;
-        }
-
-        /// <summary>
-        /// Skips the intro with Start, then passes the control screen as player one.
-        /// </summary>
-        private static void ToMenu(GameRun run)
-        {
-            run.Step(2);
-            run.Press(PadButton.Start);
-            run.ToMainMenu();
         }
 
         /// <summary>
