@@ -1,4 +1,5 @@
 #region Using Statements
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 #endregion
@@ -24,6 +25,8 @@ namespace Vectorius {
         public float old_value_filter = -1, old_value_pitch = -1, old_value_volume = -1;
 
         private Cue musicCue;
+        // The cue PlayCue last started under each name, kept so StopCue can stop it.
+        private Dictionary<string, Cue> played_cues = new Dictionary<string, Cue>();
 
         private float pause_filter,
                       damage_filter,
@@ -90,18 +93,21 @@ namespace Vectorius {
         public void PlayCue(string cueName) {
             // Sound effects are dropped silently when the sfx option is off; no cue is created.
             if (global.option_sfx) {
-                sounds.PlayCue(cueName);
+                Cue cue = GetCue(cueName);
+                cue.Play();
+                played_cues[cueName] = cue;
             }
         }
 
         public void StopCue(string cueName) {
             Cue cue;
 
-            // Gets a fresh cue from the bank, so stopping it does not stop an instance started by
-            // PlayCue.
-            cue = GetCue(cueName);
-
-            cue.Stop(AudioStopOptions.Immediate);
+            // Stops and disposes the instance PlayCue last started under this name.
+            if (played_cues.TryGetValue(cueName, out cue)) {
+                cue.Stop(AudioStopOptions.Immediate);
+                cue.Dispose();
+                played_cues.Remove(cueName);
+            }
         }
 
         public void PlayMusic(string cueName) {

@@ -204,6 +204,12 @@ namespace Vectorius.Tests
                 run.Step();
                 Assert.Equal(-6.0f * MathF.Sin(0.8f) + 2.0f * 0.994f * 0.994f, audio.old_value_pitch, 3);
 
+                // StopCue stops the sound that PlayCue started under that name.
+                List<Cue> before = ActiveCues(run);
+                audio.PlayCue("ui_select");
+                audio.StopCue("ui_select");
+                Assert.DoesNotContain(ActiveCues(run), c => c.Name == "ui_select" && !before.Contains(c));
+
                 g.challenge = -1;
                 foreach ((int wave, int track) in new[] { (8, 1), (16, 2), (17, 3) })
                 {
