@@ -348,7 +348,8 @@ namespace Vectorius
             damage_recovery = 2.5f;
             alternating = false;
             charge_time = 0.0f;
-            charge_full = 2.9f;
+            // The kept charge upgrade keeps its charge time: 2.9 s at base, 2.1 s, 1.6 s.
+            charge_full = (charge_upgrade == 2) ? 1.6f : (charge_upgrade == 1) ? 2.1f : 2.9f;
             weapon_flash = 0.0f;
             hunter_burst = 0;
             vulcan_burst = 0;

@@ -103,6 +103,7 @@ namespace Vectorius
 
             player[1].armor_upgrade = player[0].armor_upgrade;
             player[1].charge_upgrade = player[0].charge_upgrade;
+            player[1].charge_full = player[0].charge_full;
             player[1].speed_upgrade = player[0].speed_upgrade;
             
 

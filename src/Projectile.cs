@@ -118,8 +118,7 @@ namespace Vectorius
                 // matters because collision and border code can both call this in the same frame.
                 alive = false;
                 global.projectile_manager.num_projectiles--;
-                // Enemy shots are also counted separately. CollideWithThings walks the enemy-shot
-                // list using this count.
+                // Enemy shots are also counted separately.
                 if (team == TeamType.TT_ENEMY)
                     global.projectile_manager.num_enemy_projectiles--;
             }
@@ -925,7 +924,7 @@ namespace Vectorius
 
                     //now handle enemy proj collisions
 
-                    for (int c = 0; c < global.projectile_manager.num_enemy_projectiles; c++)
+                    for (int c = 0; c < global.projectile_manager.num_sorted_enemy_projectiles; c++)
                     {
                         if (global.projectile_manager.projectile[global.projectile_manager.enemy_sorter[c]].alive == true)
                         {

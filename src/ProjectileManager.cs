@@ -12,6 +12,9 @@ namespace Vectorius
 
 		public int num_projectiles;
 		public int num_enemy_projectiles;
+		// How many entries of enemy_sorter SortProjectiles filled; shots dying later in the frame
+		// do not shorten the list.
+		public int num_sorted_enemy_projectiles;
 
 		public int next_projectile;
 
@@ -66,6 +69,7 @@ namespace Vectorius
 				
 			// num_projectiles is left unchanged here; only the enemy count is recounted.
 			num_enemy_projectiles = num_enemies;
+			num_sorted_enemy_projectiles = num_enemies;
 		}
 
 		public void DestroyAll()
@@ -81,8 +85,7 @@ namespace Vectorius
 		{
 			for (int i = 0; i < MAX_PROJECTILES; i++) {
 				if (projectile [i].team == TeamType.TT_ENEMY && projectile [i].alive) {
-					// Enemy projectiles stay alive here; only their damage is zeroed.
-					projectile [i].damage = 0;
+					projectile [i].Destroy ();
 				}
 			}
 		}
@@ -95,7 +98,9 @@ namespace Vectorius
 		{		// Returns Key
 
 			if (num_projectiles < MAX_PROJECTILES) {
-				
+				// A pool that was full left next_projectile at -1; a slot has been freed since.
+				if (next_projectile < 0)
+					FindNextProjectile ();
 
 				projectile [next_projectile].Create (pos, rot, next_projectile, pt);
 				num_projectiles++;

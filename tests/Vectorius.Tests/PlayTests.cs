@@ -68,9 +68,11 @@ namespace Vectorius.Tests
                 run.StepUntil(() => Sub(run) == 6 && g.enemy_manager.enemy_count > 0, 400);
                 Assert.Equal(1, g.wave_num);
 
-                // The last wave: the spawner runs out and every enemy dies.
+                // The last wave: the spawner runs out and every enemy dies, and so do enemy shots.
                 g.wave_num = 24;
+                g.projectile_manager.CreateProjectile(new Vector2(200.0f, 600.0f), 0.0f, ProjectileType.PT_ENEMY_TANK);
                 run.StepUntil(() => { g.spawn_manager.group_time_elapsed = 1000.0f; g.enemy_manager.KillAll(); return Sub(run) == 7; }, 60);
+                Assert.DoesNotContain(g.projectile_manager.projectile, s => s.alive && s.team == TeamType.TT_ENEMY);
                 Assert.True(g.unlock_lightning && g.unlock_armored);
                 Assert.True(Shows(run, UILayer.UIL_MIDDLE, "TRIUMPHANT!"));
                 run.Set("state_timer", 0.6f);
@@ -153,6 +155,11 @@ namespace Vectorius.Tests
                 run.Pad(0).SetAxis(PadAxis.RY, 0.0f);
                 Assert.True(g.projectile_manager.projectile.Count(s => s.alive && s.team == TeamType.TT_PLAYER) > shots);
 
+                // A full pool of shots hands out slots again once it is cleared.
+                while (g.projectile_manager.CreateProjectile(p.position, 0.0f, ProjectileType.PT_PLAYER_VULCAN) >= 0) { }
+                g.projectile_manager.DestroyAll();
+                Assert.Equal(0, g.projectile_manager.CreateProjectile(p.position, 0.0f, ProjectileType.PT_PLAYER_VULCAN));
+
                 p.weapon_upgrade[(int)WeaponType.WT_SPREAD] = 0;
                 run.Press(PadButton.RB);
                 Assert.Equal(WeaponType.WT_SPREAD, p.weapon);
@@ -167,7 +174,9 @@ namespace Vectorius.Tests
                 Assert.Equal(0.0f, p.charge_time);
                 Assert.True(g.tutorial_used_charge_shot && p.vulcan_burst > 0);
 
-                // Enemies touching the ship take its armor, the last one destroys it.
+                // Enemies touching the ship take its armor, the last one destroys it; the charge
+                // upgrade outlives the ship.
+                p.UpgradeCharge();
                 for (int armor = 2; armor >= 0; armor--)
                 {
                     p.damage_recovery = 0.0f;
@@ -184,7 +193,7 @@ namespace Vectorius.Tests
                 run.Press(PadButton.A);
                 Assert.False(g.paused);
                 run.StepUntil(() => p.alive, 10);
-                Assert.Equal(3, p.armor);
+                Assert.Equal((3, 1, 2.1f), (p.armor, p.charge_upgrade, p.charge_full));
             });
         }
 
