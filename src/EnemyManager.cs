@@ -129,8 +129,8 @@ namespace Vectorius
 				}
 			}
 
-			// Normalizes only within about 949 units (squared 900000).
-			if (min_dist < 900000)
+			// Normalizes whenever an enemy was found within the 1000 units.
+			if (min_dist < 1000000)
 				closest.Normalize();
 
 			return closest;

@@ -89,7 +89,7 @@ namespace Vectorius {
                 }
             }
             //Check how close we got since we are operating in distance squared.
-            if(last_distance < 900000.0f) {
+            if(last_distance < 1000.0f * 1000.0f) {
                 closest_delta.Normalize();
             }
             return closest_delta;

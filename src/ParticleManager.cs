@@ -234,12 +234,12 @@ namespace Vectorius
                 {
                     dir = particle[i].position - pos;
                     dist = dir.Length();
-                    if (dist < size)
+                    // A particle exactly at pos has no direction to be pushed in and is left.
+                    if (dist < size && dist > 0.0f)
                     {
                         newvel = particle[i].direction * particle[i].speed;
                         // The push grows toward the centre: it scales with (size - dist)/dist on a
-                        // unit-length offset. A particle exactly at pos gives dist 0 and divides
-                        // by zero.
+                        // unit-length offset.
                         newvel += dir * (strength * (size - dist) / (dist * size));
                         particle[i].speed = newvel.Length();
                         // The direction stays a unit vector and speed holds the length, which is
@@ -262,7 +262,7 @@ namespace Vectorius
                 {
                     dir = particle[i].position - pos;
                     dist = dir.Length();
-                    if (dist < size)
+                    if (dist < size && dist > 0.0f)
                     {
                         newvel = particle[i].direction * particle[i].speed;
                         // The radial part is strength/dist on a unit offset, plus a fixed push.
@@ -383,25 +383,24 @@ namespace Vectorius
                 {
                     bg_particles++;
 
-                    // Direction is flipped, not position, so a particle already outside keeps
-                    // flipping each frame until it drifts back in. The bounds allow for a 1280x720
-                    // screen.
+                    // Direction is turned back inward, not position, so a particle already outside
+                    // drifts back in. The bounds allow for a 1280x720 screen.
                     if (particle[i].position.X < -40)
                     {
-                        particle[i].direction.X *= -1;
+                        particle[i].direction.X = Math.Abs(particle[i].direction.X);
                     }
                     else if (particle[i].position.X > 1280 + 20)
                     {
-                        particle[i].direction.X *= -1;
+                        particle[i].direction.X = -Math.Abs(particle[i].direction.X);
                     }
 
                     if (particle[i].position.Y < -40)
                     {
-                        particle[i].direction.Y *= -1;
+                        particle[i].direction.Y = Math.Abs(particle[i].direction.Y);
                     }
                     else if (particle[i].position.Y > 720 + 40)
                     {
-                        particle[i].direction.Y *= -1;
+                        particle[i].direction.Y = -Math.Abs(particle[i].direction.Y);
                     }
                 }
             }

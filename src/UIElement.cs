@@ -235,9 +235,9 @@ namespace Vectorius {
 				case UIElementType.UI_WEAPON_LIST:
 					anim_state += 0.01666667f;
 					if(anim_state > 2f) fade_in = false;
-					// Alpha is clamped at 0 by the fade above, so this test never passes and the
-					// list stays active after fading.
-					if(alpha < 0f) active = false;
+					// Alpha is clamped at 0 by the fade above, so the list goes inactive once it
+					// reaches 0.
+					if(alpha <= 0f) active = false;
 					break;
 				case UIElementType.UI_MAIN_LOGO:
 					// Shrinks the logo scale by 0.0005 per frame (0.03 per second) from its 1.04
@@ -573,9 +573,9 @@ namespace Vectorius {
 			// if powered, add a little text that says so
 			if(global.star_powered) {
 				c = global.C_blue1;
-				// Text fades as anim_state climbs from 1 to 2; a burst value below 1 makes 192 *
-				// (2 - anim_state) exceed 255 before the byte cast.
-				c.A = (byte) (192 * alpha * (2 - anim_state));
+				// Text fades as anim_state climbs from 1 to 2; larger caps it at 192 while a burst
+				// value is below 1.
+				c.A = (byte) (192 * alpha * larger);
 				c2.A = c.A;
 				Vector2 v = global.game_font.MeasureString("STAR POWER!") / 2;
 

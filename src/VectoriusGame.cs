@@ -1661,7 +1661,7 @@ namespace Vectorius
 				    {
 					    menu_selection = 2;
 				    }
-                    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[difficulty_selections[menu_selection]].selected = true;
+                    ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].selected = true;
 				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() - Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, "DIFFICULTY SCORING", "Higher difficulties are higher scoring, with Bonus difficulties similar to Hard");
 				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficult_strings[menu_selection, 0], difficult_strings[menu_selection, 1]);
 				    if (!ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].unlock)

@@ -848,8 +848,8 @@ namespace Vectorius
 					global.stats_enemies_destroyed++;
 				
 				// Only enemies that count towards enemy_count feed the star bonus and kill streak,
-				// so boulders and boss-2 projectiles (count 0) never do.
-				if ( enemy_count > 0 )
+				// so boulders and boss-2 projectiles (count 0) never do, and quick removal neither.
+				if ( enemy_count > 0 && !quick )
 				{
 					global.AddStarBonus ( 0.005f * star_bonus );
 					global.kill_streak++;
@@ -1008,11 +1008,11 @@ namespace Vectorius
 			
 			if ( CollideWithBorders () )
 			{
-				// Spiders hitting a border are redirected toward the point (640, 640).
+				// Spiders hitting a border are redirected toward the arena centre (640, 360).
 				if ( type == EnemyType.ET_SPIDER )
 				{
 					move_target.X = 640.0f;
-					move_target.Y = 640.0f;
+					move_target.Y = 360.0f;
 				}
 				else if ( type == EnemyType.ET_B2_PROJ )
 				{
@@ -1093,13 +1093,13 @@ namespace Vectorius
 				
 			case EnemyType.ET_STREAKER:
 				MoveRangePlayer ( 0.15f * aware, 350.0f, 0.1f * aware, 550.0f, false );
-				SmoothTurnTowardsPlayer ( (max_speed - speed / max_speed) * 0.55f * aware, 0.1f * aware );
+				SmoothTurnTowardsPlayer ( (max_speed - speed) / max_speed * 0.55f * aware, 0.1f * aware );
 				MoveTowardsPlayerRearMaybeCharge ( 0.2f * aware, 350.0f, 250.0f, 10.0f, 0.8f * aware * global.d_move_speed[global.difficulty] );
 				break;
 				
 			case EnemyType.ET_STREAKER2:
 				MoveRangePlayer ( 0.1f * aware, 450.0f, 0.1f * aware, 650.0f, false );
-				SmoothTurnTowardsPlayer ( (max_speed - speed / max_speed) * 0.45f * aware, 0.1f * aware );
+				SmoothTurnTowardsPlayer ( (max_speed - speed) / max_speed * 0.45f * aware, 0.1f * aware );
 				MoveTowardsPlayerRearMaybeCharge ( 0.3f * aware, 350.0f, 350.0f, 10.0f, 0.9f * aware * global.d_move_speed[global.difficulty] );
 				break;
 				
@@ -1668,6 +1668,7 @@ namespace Vectorius
 		{
 			scale.Y = scale.X = r;
 			size = s * r;
+			size_sq = size * size;
 		}
 		
 		public void MaybeChangeDirection ( float s, float min_t, float max_t )
