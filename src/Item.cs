@@ -77,57 +77,57 @@ namespace Vectorius {
             switch (type) {
                 case ItemType.IT_SPREAD:
                     color = global.C_blue1;
-                    texture_index2 = 90;
+                    texture_index2 = (int)TextureList.ICON_W_SPREAD;
 
                     break;
                 case ItemType.IT_VULCAN:
                     color = global.C_blue1;
-                    texture_index2 = 87;
+                    texture_index2 = (int)TextureList.ICON_W_VULCAN;
 
                     break;
                 case ItemType.IT_IMPULSE:
                     color = global.C_blue1;
-                    texture_index2 = 91;
+                    texture_index2 = (int)TextureList.ICON_W_IMPULSE;
 
                     break;
                 case ItemType.IT_LANCER:
                     color = global.C_blue1;
-                    texture_index2 = 89;
+                    texture_index2 = (int)TextureList.ICON_W_LANCER;
 
                     break;
                 case ItemType.IT_REFLEX:
                     color = global.C_blue1;
-                    texture_index2 = 92;
+                    texture_index2 = (int)TextureList.ICON_W_REFLEX;
 
                     break;
                 case ItemType.IT_HUNTER:
                     color = global.C_blue1;
-                    texture_index2 = 88;
+                    texture_index2 = (int)TextureList.ICON_W_HUNTER;
 
                     break;
                 case ItemType.IT_CHARGE:
                     color = Color.Lerp(global.C_blue2, global.C_blue1, 0.5f);
-                    texture_index2 = 82;
+                    texture_index2 = (int)TextureList.ICON_CHARGE;
                     display_string2 = "Faster Charging!";
                     break;
                 case ItemType.IT_SPEED:
                     color = Color.Lerp(global.C_blue2, global.C_blue1, 0.5f);
-                    texture_index2 = 84;
+                    texture_index2 = (int)TextureList.ICON_SPEED;
                     display_string2 = "Quicker Movement!";
                     break;
                 case ItemType.IT_ARMOR:
                     color = Color.Lerp(global.C_blue2, global.C_blue1, 0.5f);
-                    texture_index2 = 81;
+                    texture_index2 = (int)TextureList.ICON_ARMOR;
                     display_string2 = "Upgraded Armor!";
                     break;
                 case ItemType.IT_HEAL:
                     color = Color.Lerp(global.C_blue2, global.C_blue1, 0.5f);
-                    texture_index2 = 83;
+                    texture_index2 = (int)TextureList.ICON_HEAL;
                     display_string2 = "Armor Repair!";
                     break;
                 case ItemType.IT_BOMB_VORTEX:
-                    texture_index = 68;
-                    texture_index2 = 70;
+                    texture_index = (int)TextureList.STAR1;
+                    texture_index2 = (int)TextureList.STAR3;
                     display_string1 = "VORTEX!";
                     display_string2 = "";
                     color = global.C_blue1;
@@ -136,8 +136,8 @@ namespace Vectorius {
                     global.audio.PlayCue("star_spawn");
                     break;
                 case ItemType.IT_BOMB_SWARM:
-                    texture_index = 68;
-                    texture_index2 = 70;
+                    texture_index = (int)TextureList.STAR1;
+                    texture_index2 = (int)TextureList.STAR3;
                     display_string1 = "BURST!";
                     display_string2 = "";
                     color = global.C_blue1;
@@ -155,14 +155,14 @@ namespace Vectorius {
             if ((int)type < 6) {
                 switch (global.player_manager.player[0].weapon_upgrade[(int)type]) {
                     case -1:
-                        texture_index3 = 93;
+                        texture_index3 = (int)TextureList.ICON_POWER1;
                         display_string2 = "New Weapon!";
                         break;
                     case 0:
-                        texture_index3 = 94;
+                        texture_index3 = (int)TextureList.ICON_POWER2;
                         break;
                     case 1:
-                        texture_index3 = 95;
+                        texture_index3 = (int)TextureList.ICON_POWER3;
                         break;
                     default:
                         texture_index3 = -1;

@@ -125,14 +125,14 @@ namespace Vectorius
 
             switch (type)
             {
-                case ParticleType.PT_GLOW_FG: texture_index = 9; break;
-                case ParticleType.PT_RING_BG: texture_index = 72; break;
-                case ParticleType.PT_RING_FG: texture_index = 13; break;
-                case ParticleType.PT_FLASH: texture_index = 34; break;
-                case ParticleType.PT_SPIN1: texture_index = 70; break;
-                case ParticleType.PT_GLOW_BG: texture_index = 35; break;
-                case ParticleType.PT_SPINNER: texture_index = 77; break;
-                case ParticleType.PT_SPIN1_BG: texture_index = 23; break;
+                case ParticleType.PT_GLOW_FG: texture_index = (int)TextureList.UI_CIRCLE; break;
+                case ParticleType.PT_RING_BG: texture_index = (int)TextureList.ARC1; break;
+                case ParticleType.PT_RING_FG: texture_index = (int)TextureList.UI_GRADIENT_RING; break;
+                case ParticleType.PT_FLASH: texture_index = (int)TextureList.WEAPON_FIRE1; break;
+                case ParticleType.PT_SPIN1: texture_index = (int)TextureList.STAR3; break;
+                case ParticleType.PT_GLOW_BG: texture_index = (int)TextureList.WEAPON_FIRE2; break;
+                case ParticleType.PT_SPINNER: texture_index = (int)TextureList.CROSSBEAM; break;
+                case ParticleType.PT_SPIN1_BG: texture_index = (int)TextureList.FLOWER_1; break;
             }
         }
 

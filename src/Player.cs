@@ -321,8 +321,8 @@ namespace Vectorius
                 weapon_color2 = Color.Lerp(global.C_blue1, global.C_blue2, 0.66f);
                 weapon_color3 = Color.Lerp(global.C_blue1, global.C_blue2, 0.33f);
             }
-            // Matches 29 + armor - 1 with the base armor of 3. Update recomputes it every frame.
-            texture_index = 31;
+            // Matches PLAYER1 + armor - 1 with the base armor of 3. Update recomputes it every frame.
+            texture_index = (int)TextureList.PLAYER3;
 
             scale.X = 0.4f; scale.Y = 0.4f;
 
@@ -487,8 +487,8 @@ namespace Vectorius
             // finally update physical size based on health and scale the sprite
 
             size = 12.0f + armor * 3.0f;
-            // Sprite index follows armor: armor 3 gives 31, armor 1 gives 29.
-            texture_index = 29 + armor - 1;
+            // Sprite index follows armor: armor 3 gives PLAYER3, armor 1 gives PLAYER1.
+            texture_index = (int)TextureList.PLAYER1 + armor - 1;
 
             // recovery logic/particles
             if (damage_recovery > 0.0f)

@@ -602,7 +602,7 @@ namespace Vectorius {
 			scale.X = height * 2;
 			scale.Y = height;
 
-			global.sprite_batch.Draw(global.textures[77], position, null, c, rotation, global.texture_centers[77], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.CROSSBEAM], position, null, c, rotation, global.texture_centers[(int)TextureList.CROSSBEAM], scale, SpriteEffects.None, 0);
 		}
 
 		public void DrawHorizontalBackdrop() {
@@ -614,13 +614,13 @@ namespace Vectorius {
 			// 64 times anim_state gives a band 2 * height pixels tall when fully open.
 			scale.Y = height * 0.01562500f * 2 * anim_state;			
 
-			global.sprite_batch.Draw(global.textures[8], position, null, c, 0f, global.texture_centers[8], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX3], position, null, c, 0f, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX3], scale, SpriteEffects.None, 0);
 
 			c = global.AdjustBrightness(global.C_bg_fill, 0.8f);
 			c.A = (byte) (128 * alpha);
 			scale.Y /= 2;
 
-			global.sprite_batch.Draw(global.textures[5], position, null, c, 0f, global.texture_centers[5], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_BOX], position, null, c, 0f, global.texture_centers[(int)TextureList.UI_BOX], scale, SpriteEffects.None, 0);
 
 			c = global.C_white;
 			c.A = (byte) (192 * alpha);
@@ -636,7 +636,7 @@ namespace Vectorius {
 			scale.Y = 5 * anim_state;
 			offset = Vector2.UnitY * -(height + 20);
 
-			global.sprite_batch.Draw(global.textures[8], position + offset, null, c, MathHelper.PiOver2, global.texture_centers[8], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX3], position + offset, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX3], scale, SpriteEffects.None, 0);
 
 			c = Color.Lerp(global.C_white, global.C_blue1, 0.5f);
 			c.A = (byte) (255 * alpha * alpha * alpha);
@@ -651,7 +651,7 @@ namespace Vectorius {
 			c = global.C_white;
 			c.A = (byte) (192 * alpha);
 			offset.Y = height + 20;
-			global.sprite_batch.Draw(global.textures[8], position + offset, null, c, MathHelper.PiOver2, global.texture_centers[8], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX3], position + offset, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX3], scale, SpriteEffects.None, 0);
 
 			c = Color.Lerp(global.C_white, global.C_blue1, 0.5f);
 			c.A = (byte) (255 * alpha * alpha * alpha);
@@ -923,11 +923,11 @@ namespace Vectorius {
 				offset = global.AngleToVector(base_angle) * 40;
 				if(portion > i) {
 					c.A = (byte) (255 * alpha);
-					global.sprite_batch.Draw(global.textures[10], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[10], d, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_CIRCLE], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], d, SpriteEffects.None, 0);
 				} 
 				else {
 					c.A = (byte) (92 * alpha);
-					global.sprite_batch.Draw(global.textures[10], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[10], 0.1f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_CIRCLE], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], 0.1f, SpriteEffects.None, 0);
 				}
 			}
 
@@ -951,16 +951,16 @@ namespace Vectorius {
 
 					c = Color.Lerp(global.C_blue1, global.C_blue2, 0.25f);
 					c.A = (byte) (255 * alpha);
-					global.sprite_batch.Draw(global.textures[9], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[9], scale, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.UI_CIRCLE], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[(int)TextureList.UI_CIRCLE], scale, SpriteEffects.None, 0);
 
 					c = global.C_blue2;
 					c.A = (byte) (150 * alpha);
-					global.sprite_batch.Draw(global.textures[10], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[10], scale, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_CIRCLE], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], scale, SpriteEffects.None, 0);
 				}
 				else {
 					c = Color.Lerp(global.C_blue1, global.C_blue2, 0.25f);
 					c.A = (byte) (255 * alpha);
-					global.sprite_batch.Draw(global.textures[14], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[14], 0.125f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.UI_CIRCLE_OPEN1], global.player_manager.player[player_index].position + offset, null, c, 0, global.texture_centers[(int)TextureList.UI_CIRCLE_OPEN1], 0.125f, SpriteEffects.None, 0);
 				}
 			}
 		}
@@ -1023,12 +1023,12 @@ namespace Vectorius {
 			c.A = (byte) (255 * alpha);
 			Vector2 v = position;
 
-			global.sprite_batch.Draw(global.textures[20], v, null, c, 0f, global.texture_centers[20], 1.04f - anim_state, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.RADIAN_LOGO2], v, null, c, 0f, global.texture_centers[(int)TextureList.RADIAN_LOGO2], 1.04f - anim_state, SpriteEffects.None, 0);
 
 			c = global.C_white;
 			c.A = (byte) (255 * alpha);
 
-			global.sprite_batch.Draw(global.textures[19], v, null, c, 0f, global.texture_centers[19], 1.04f - anim_state, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.RADIAN_LOGO1], v, null, c, 0f, global.texture_centers[(int)TextureList.RADIAN_LOGO1], 1.04f - anim_state, SpriteEffects.None, 0);
 		}
 
 		public void DrawMainTitle() {
@@ -1036,29 +1036,29 @@ namespace Vectorius {
 			c.A = (byte) (255 * alpha);
 			Vector2 v = position;
 
-			global.sprite_batch.Draw(global.textures[22], v, null, c, 0f, global.texture_centers[22], 1f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.RADIAN_TITLE2], v, null, c, 0f, global.texture_centers[(int)TextureList.RADIAN_TITLE2], 1f, SpriteEffects.None, 0);
 
 			c = global.C_white;
 			c.A = (byte) (255 * alpha);
 
-			global.sprite_batch.Draw(global.textures[21], v, null, c, 0f, global.texture_centers[21], 1f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.RADIAN_TITLE1], v, null, c, 0f, global.texture_centers[(int)TextureList.RADIAN_TITLE1], 1f, SpriteEffects.None, 0);
 		}
 
 		public void DrawJoyJoyTitle() {
 			Color c = global.C_white;
 			c.A = (byte) ((200 + Math.Sin(anim_state2) * 55) * alpha * alpha);
 
-			global.sprite_batch.Draw(global.textures[79], position, null, c, 0f, global.texture_centers[79], 2 + anim_state * 2, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.TITLE2], position, null, c, 0f, global.texture_centers[(int)TextureList.TITLE2], 2 + anim_state * 2, SpriteEffects.None, 0);
 
 			c = global.C_white;
 			c.A = (byte) (160 * alpha * alpha);
 
-			global.sprite_batch.Draw(global.textures[78], position, null, c, 0f, global.texture_centers[78], 1 + anim_state, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.TITLE1], position, null, c, 0f, global.texture_centers[(int)TextureList.TITLE1], 1 + anim_state, SpriteEffects.None, 0);
 
 			c = Color.Lerp(global.C_blue1, global.C_blue2, 0.2f + (float) Math.Sin(anim_state2) * 0.2f);
 			c.A = (byte) (255 * alpha * alpha);
 
-			global.sprite_batch.Draw(global.textures[80], position, null, c, 0f, global.texture_centers[80], 1 + anim_state, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.TITLE3], position, null, c, 0f, global.texture_centers[(int)TextureList.TITLE3], 1 + anim_state, SpriteEffects.None, 0);
 		}
 
 		public void DrawPressStart() {
@@ -1173,11 +1173,11 @@ namespace Vectorius {
 					if((int) global.player_manager.player[player_index].weapon == i) {
 						c1 = global.AdjustBrightness(global.player_manager.player[player_index].weapon_color, 0.8f);
 						c1.A = (byte) (255 * alpha);
-						global.sprite_batch.Draw(global.textures[9], point + adj, null, c1, 0, global.texture_centers[9], 0.44f, SpriteEffects.None, 0);
+						global.sprite_batch.Draw(global.textures[(int)TextureList.UI_CIRCLE], point + adj, null, c1, 0, global.texture_centers[(int)TextureList.UI_CIRCLE], 0.44f, SpriteEffects.None, 0);
 
 						c1 = global.player_manager.player[player_index].weapon_color;
 						c1.A = (byte) (255 * alpha);
-						global.sprite_batch.Draw(global.textures[10], point + adj, null, c1, 0, global.texture_centers[10], 0.42f, SpriteEffects.None, 0);
+						global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_CIRCLE], point + adj, null, c1, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], 0.42f, SpriteEffects.None, 0);
 
 						c1 = global.C_white;
 						c1.A = (byte) (255 * alpha);
@@ -1195,10 +1195,10 @@ namespace Vectorius {
 
 					// Upgrade level selects one of the frames from 93 up; weapon slot i selects
 					// one from 87 up, each drawn with a 1 pixel shadow first.
-					global.sprite_batch.Draw(global.textures[93 + global.player_manager.player[player_index].weapon_upgrade[i]], point + adj + Vector2.One, null, c2, 0, global.texture_centers[93], 0.4f, SpriteEffects.None, 0);
-					global.sprite_batch.Draw(global.textures[93 + global.player_manager.player[player_index].weapon_upgrade[i]], point + adj, null, c1, 0, global.texture_centers[93], 0.4f, SpriteEffects.None, 0);
-					global.sprite_batch.Draw(global.textures[87 + i], point + adj + Vector2.One, null, c2, MathHelper.PiOver4, global.texture_centers[87], 0.4f, SpriteEffects.None, 0);
-					global.sprite_batch.Draw(global.textures[87 + i], point + adj, null, c1, MathHelper.PiOver4, global.texture_centers[87], 0.4f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.ICON_POWER1 + global.player_manager.player[player_index].weapon_upgrade[i]], point + adj + Vector2.One, null, c2, 0, global.texture_centers[(int)TextureList.ICON_POWER1], 0.4f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.ICON_POWER1 + global.player_manager.player[player_index].weapon_upgrade[i]], point + adj, null, c1, 0, global.texture_centers[(int)TextureList.ICON_POWER1], 0.4f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.ICON_W_VULCAN + i], point + adj + Vector2.One, null, c2, MathHelper.PiOver4, global.texture_centers[(int)TextureList.ICON_W_VULCAN], 0.4f, SpriteEffects.None, 0);
+					global.sprite_batch.Draw(global.textures[(int)TextureList.ICON_W_VULCAN + i], point + adj, null, c1, MathHelper.PiOver4, global.texture_centers[(int)TextureList.ICON_W_VULCAN], 0.4f, SpriteEffects.None, 0);
 
 					if((int) global.player_manager.player[player_index].weapon == i && anim_state < 0.5f) {
 						c1 = global.player_manager.player[player_index].weapon_color;
@@ -1206,8 +1206,8 @@ namespace Vectorius {
 						// falling from 255 to 0.
 						c1.A = (byte) (510 * (0.5f - anim_state));
 
-						global.sprite_batch.Draw(global.textures[13], point + adj, null, c1, 0, global.texture_centers[13], 0.22f + anim_state * 0.2f, SpriteEffects.None, 0);
-						global.sprite_batch.Draw(global.textures[13], point + adj, null, c1, 0, global.texture_centers[13], 0.22f + anim_state * 0.3f, SpriteEffects.None, 0);
+						global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_RING], point + adj, null, c1, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_RING], 0.22f + anim_state * 0.2f, SpriteEffects.None, 0);
+						global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_RING], point + adj, null, c1, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_RING], 0.22f + anim_state * 0.3f, SpriteEffects.None, 0);
 					}
 
 					adj.X += x_offset * a;
@@ -1259,14 +1259,14 @@ namespace Vectorius {
 			scale.Y = 3;
 			scale.X = 0.27f;
 
-			global.sprite_batch.Draw(global.textures[7], position + Vector2.UnitY * -4, null, c3, MathHelper.PiOver2, global.texture_centers[7], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], position + Vector2.UnitY * -4, null, c3, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale, SpriteEffects.None, 0);
 
 			scale.Y = 2.5f;
 			scale.X = 0.23f;
 			c3 = global.C_blue2;
 			c3.A = (byte) (128 * alpha);
 
-			global.sprite_batch.Draw(global.textures[7], position + Vector2.UnitY * -4, null, c3, MathHelper.PiOver2, global.texture_centers[7], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], position + Vector2.UnitY * -4, null, c3, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale, SpriteEffects.None, 0);
 
 			c2 = global.C_bg_fill;
 			c2.A = (byte) (255 * alpha);
@@ -1339,7 +1339,7 @@ namespace Vectorius {
 			Vector2 scale = Vector2.UnitX * sx + Vector2.UnitY * sy;
 			Vector2 pos = v1;
 
-			global.sprite_batch.Draw(global.textures[10], pos, null, c, 0, global.texture_centers[10], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_CIRCLE], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBox(Color c, Vector2 v1, Vector2 v2) {
@@ -1348,28 +1348,28 @@ namespace Vectorius {
 			Vector2 scale = (v2 - v1) / 2;
 			Vector2 pos = v1 + scale;
 
-			global.sprite_batch.Draw(global.textures[5], pos, null, c, 0, global.texture_centers[5], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_BOX], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_BOX], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBox(Color c, Vector2 v1, float sx, float sy) {
 			Vector2 scale = Vector2.UnitX * sx + Vector2.UnitY * sy;
 			Vector2 pos = v1;
 
-			global.sprite_batch.Draw(global.textures[5], pos, null, c, 0, global.texture_centers[5], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_BOX], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_BOX], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, Vector2 v2) {
 			Vector2 scale = (v2 - v1) / 2;
 			Vector2 pos = v1 + scale;
 
-			global.sprite_batch.Draw(global.textures[7], pos, null, c, 0, global.texture_centers[7], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, float sx, float sy) {
 			Vector2 scale = Vector2.UnitX * sx + Vector2.UnitY * sy;
 			Vector2 pos = v1;
 
-			global.sprite_batch.Draw(global.textures[7], pos, null, c, 0, global.texture_centers[7], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, Vector2 v2) {
@@ -1382,7 +1382,7 @@ namespace Vectorius {
 			scale.X = scale.Y;
 			scale.Y = f;
 
-			global.sprite_batch.Draw(global.textures[7], pos, null, c, MathHelper.PiOver2, global.texture_centers[7], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], pos, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, float sx, float sy) {
@@ -1393,21 +1393,21 @@ namespace Vectorius {
 			scale.X = scale.Y;
 			scale.Y = f;
 
-			global.sprite_batch.Draw(global.textures[7], pos, null, c, MathHelper.PiOver2, global.texture_centers[7], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX2], pos, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX2], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientDown(Color c, Vector2 v1, Vector2 v2) {
 			Vector2 scale = (v2 - v1) / 2;
 			Vector2 pos = v1 + scale;
 
-			global.sprite_batch.Draw(global.textures[6], pos, null, c, 0, global.texture_centers[6], scale * 0.015625f, SpriteEffects.FlipVertically, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX1], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX1], scale * 0.015625f, SpriteEffects.FlipVertically, 0);
 		}
 
 		public void DrawBoxGradientUp(Color c, Vector2 v1, Vector2 v2) {
 			Vector2 scale = (v2 - v1) / 2;
 			Vector2 pos = v1 + scale;
 
-			global.sprite_batch.Draw(global.textures[6], pos, null, c, 0, global.texture_centers[6], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX1], pos, null, c, 0, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX1], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientLeft(Color c, Vector2 v1, Vector2 v2) {
@@ -1418,7 +1418,7 @@ namespace Vectorius {
 			scale.X = scale.Y;
 			scale.Y = f;
 
-			global.sprite_batch.Draw(global.textures[6], pos, null, c, MathHelper.PiOver2, global.texture_centers[6], scale * 0.015625f, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX1], pos, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX1], scale * 0.015625f, SpriteEffects.None, 0);
 		}
 
 		public void DrawBoxGradientRight(Color c, Vector2 v1, Vector2 v2) {
@@ -1429,7 +1429,7 @@ namespace Vectorius {
 			scale.X = scale.Y;
 			scale.Y = f;
 
-			global.sprite_batch.Draw(global.textures[6], pos, null, c, MathHelper.PiOver2, global.texture_centers[6], scale * 0.015625f, SpriteEffects.FlipVertically, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_GRADIENT_BOX1], pos, null, c, MathHelper.PiOver2, global.texture_centers[(int)TextureList.UI_GRADIENT_BOX1], scale * 0.015625f, SpriteEffects.FlipVertically, 0);
 		}
 
 		public void DrawLine(Vector2 v1, Vector2 v2, Color c, float thickness) {
@@ -1441,7 +1441,7 @@ namespace Vectorius {
 			// the corners where lines meet.
 			scale.X = thickness * 0.5f; scale.Y = (f + thickness) / 128f;
 
-			global.sprite_batch.Draw(global.textures[11], pos, null, c, rot, global.texture_centers[11], scale, SpriteEffects.None, 0);
+			global.sprite_batch.Draw(global.textures[(int)TextureList.UI_LINE_BAR], pos, null, c, rot, global.texture_centers[(int)TextureList.UI_LINE_BAR], scale, SpriteEffects.None, 0);
 		}
 	}
 }

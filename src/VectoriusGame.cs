@@ -223,10 +223,10 @@ namespace Vectorius
             }
 
             input = new InputHandler();
-            // The arrays hold 96 entries while texture_files lists one more, the trailing "".
-            // LoadContent loops over textures.Length, so that last entry is never loaded.
-            textures = new Texture2D[96];
-            texture_centers = new Vector2[96];
+            // The arrays hold NUM_TEXTURELIST (96) entries while texture_files lists one more, the
+            // trailing "". LoadContent loops over textures.Length, so that last entry is never loaded.
+            textures = new Texture2D[(int)TextureList.NUM_TEXTURELIST];
+            texture_centers = new Vector2[(int)TextureList.NUM_TEXTURELIST];
             for (int i = 0; i < PlayerManager.MAX_PLAYERS; ++i)
             {
                 player_manager.player[i].input = input;
@@ -3212,7 +3212,7 @@ namespace Vectorius
 				global.C_red1 = Color.Lerp(global.C_red1, co_r1, color_slide);
 				global.C_red2 = Color.Lerp(global.C_red2, co_r2, color_slide);
 			}
-			global.bg_texture_index = 25;
+			global.bg_texture_index = (int)TextureList.BG_FILL1;
 			global.C_bg_fill = Color.Lerp(global.C_blue1, global.C_blue2, 0.5f);
 			global.C_bg_other = global.C_gold1;
 			global.C_menu_fill = global.C_bg_fill;
@@ -3343,7 +3343,7 @@ namespace Vectorius
                     particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].rot_speed = particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].speed * 0.01f;
                     Color sun2_color = sun_color;
                     sun2_color.A = (byte)(255.0f * Math.Min(1.0f, particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].alpha));
-                    sprite_batch.Draw(textures[10], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].position, null, sun2_color, 0.0f, texture_centers[10], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].scale * 2.0f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.UI_GRADIENT_CIRCLE], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].position, null, sun2_color, 0.0f, texture_centers[(int)TextureList.UI_GRADIENT_CIRCLE], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].scale * 2.0f, SpriteEffects.None, 0.0f);
                 }
             }
             sun_color = global.C_white;
@@ -3353,7 +3353,7 @@ namespace Vectorius
                 {
                     Color sun2_color = sun_color;
                     sun2_color.A = (byte)(224.0f * Math.Min(1.0f, particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].alpha));
-                    sprite_batch.Draw(textures[68], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].position, null, sun2_color, particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].rotation, texture_centers[68], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].scale, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.STAR1], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].position, null, sun2_color, particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].rotation, texture_centers[(int)TextureList.STAR1], particle_manager[(int)ParticleType.PT_SPIN1_BG].particle[i].scale, SpriteEffects.None, 0.0f);
                 }
             }
             sprite_batch.End();
@@ -3385,13 +3385,13 @@ namespace Vectorius
                     fill = player_manager.player[i].weapon_color;
                     // Outer rings use the player alpha times 64, capped at 255.
                     fill.A = (byte)Math.Min(255, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation2, texture_centers[77], Vector2.One * 0.6f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation2, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.6f, SpriteEffects.None, 0.0f);
                     fill = Color.Lerp(player_manager.player[i].weapon_color, player_manager.player[i].color, 0.25f);
                     fill.A = (byte)Math.Min(255, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation3, texture_centers[77], Vector2.One * 0.55f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation3, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.55f, SpriteEffects.None, 0.0f);
                     fill = Color.Lerp(player_manager.player[i].weapon_color, player_manager.player[i].color, 0.5f);
                     fill.A = (byte)Math.Min(255, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation4, texture_centers[77], Vector2.One * 0.65f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation4, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.65f, SpriteEffects.None, 0.0f);
                 }
             }
             for (int i = 0; i < player_manager.num_players; ++i)
@@ -3402,13 +3402,13 @@ namespace Vectorius
                     // Inner counter-rotating rings turn at -2x speed and are capped at alpha 128,
                     // so they stay fainter than the outer set.
                     fill.A = (byte)Math.Min(128, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation2 * -2.0f, texture_centers[77], Vector2.One * 0.5f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation2 * -2.0f, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.5f, SpriteEffects.None, 0.0f);
                     fill = player_manager.player[i].color;
                     fill.A = (byte)Math.Min(128, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation3 * -2.0f, texture_centers[77], Vector2.One * 0.45f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation3 * -2.0f, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.45f, SpriteEffects.None, 0.0f);
                     fill = Color.Lerp(player_manager.player[i].color, global.C_white, 0.5f);
                     fill.A = (byte)Math.Min(128, (player_manager.player[i].alpha * beam_alpha));
-                    sprite_batch.Draw(textures[77], player_manager.player[i].position, null, fill, player_manager.player[i].rotation4 * -2.0f, texture_centers[77], Vector2.One * 0.55f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.CROSSBEAM], player_manager.player[i].position, null, fill, player_manager.player[i].rotation4 * -2.0f, texture_centers[(int)TextureList.CROSSBEAM], Vector2.One * 0.55f, SpriteEffects.None, 0.0f);
                 }
             }
         }
@@ -3455,7 +3455,7 @@ namespace Vectorius
                 {
                     fill = enemy_manager.enemy[i].color;
                     fill.A = 16;
-                    sprite_batch.Draw(textures[13], enemy_manager.enemy[i].position, null, fill, enemy_manager.enemy[i].rotation, texture_centers[13], enemy_manager.enemy[i].scale * 1.5f, SpriteEffects.None, 0.0f);
+                    sprite_batch.Draw(textures[(int)TextureList.UI_GRADIENT_RING], enemy_manager.enemy[i].position, null, fill, enemy_manager.enemy[i].rotation, texture_centers[(int)TextureList.UI_GRADIENT_RING], enemy_manager.enemy[i].scale * 1.5f, SpriteEffects.None, 0.0f);
                 }
             }
         }
