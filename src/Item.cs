@@ -273,7 +273,7 @@ namespace Vectorius {
                 case ItemType.IT_IMPULSE:
                 case ItemType.IT_REFLEX:
                     if (!global.tutorial_switched_weapons) {
-                        global.ui_manager[1].CreateUIElement(
+                        global.ui_manager[(int)UILayer.UIL_BACK].CreateUIElement(
                             global.GetCenter() + (Vector2.UnitY * 260.0f),
                             UIElementType.UI_TUTORIAL_BOX,
                             "SWITCH WEAPONS",
@@ -283,11 +283,11 @@ namespace Vectorius {
 
                     if (global.item_manager.FindLowestWeapon() == -1) {
                         //Activate for player 1.
-                        global.ui_manager[1].ActivateMyWeaponList(0);
+                        global.ui_manager[(int)UILayer.UIL_BACK].ActivateMyWeaponList(0);
 
                         //If there are two players, activate for player 2.
                         if(global.player_manager.num_players > 1) {
-                            global.ui_manager[1].ActivateMyWeaponList(1);
+                            global.ui_manager[(int)UILayer.UIL_BACK].ActivateMyWeaponList(1);
                         }
                     }
 

@@ -372,11 +372,11 @@ namespace Vectorius
             uipos.Y = 40.0f;
             // A new weapon-list and indicator element is created on every respawn. ApplyDamage
             // destroys both when the ship dies.
-            weapon_display = global.ui_manager[1].CreateUIElement(uipos, UIElementType.UI_WEAPON_LIST);
-            global.ui_manager[1].ui_element[weapon_display].player_index = player_num;
+            weapon_display = global.ui_manager[(int)UILayer.UIL_BACK].CreateUIElement(uipos, UIElementType.UI_WEAPON_LIST);
+            global.ui_manager[(int)UILayer.UIL_BACK].ui_element[weapon_display].player_index = player_num;
 
-            indicator = global.ui_manager[1].CreateUIElement(uipos, UIElementType.UI_PLAYER_INDICATOR);
-            global.ui_manager[1].ui_element[indicator].player_index = player_num;
+            indicator = global.ui_manager[(int)UILayer.UIL_BACK].CreateUIElement(uipos, UIElementType.UI_PLAYER_INDICATOR);
+            global.ui_manager[(int)UILayer.UIL_BACK].ui_element[indicator].player_index = player_num;
         }
 
         /// <summary>
@@ -389,9 +389,9 @@ namespace Vectorius
             alive = false;
 
             // special particle effects
-            global.particle_manager[0].CreateParticles(position, 150, 8.0f, 12.0f, 0.07f, 0.07f, 0.1f, -0.002f, color, weapon_color);
-            global.particle_manager[3].CreateParticles(position, 10, 0.1f, 0.15f, 0.05f, 0.1f, 5.0f, 6.5f, color, weapon_color, 2.0f, 3.5f);
-            global.particle_manager[7].PushParticles(position, Vector2.Zero, 800.0f, 5.0f);
+            global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, 150, 8.0f, 12.0f, 0.07f, 0.07f, 0.1f, -0.002f, color, weapon_color);
+            global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 10, 0.1f, 0.15f, 0.05f, 0.1f, 5.0f, 6.5f, color, weapon_color, 2.0f, 3.5f);
+            global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, Vector2.Zero, 800.0f, 5.0f);
 
             // shake
             PlayShake(VibrationType.VT_PLAYER_DEATH, 1.0f, false);
@@ -434,16 +434,16 @@ namespace Vectorius
                 // Fade-in takes 120 frames (1/120 per frame).
                 alpha = Math.Min(1.0f, alpha + 1.0f / 120.0f);
                 if (global.AlternatingBool(6 + player_num))
-                    global.particle_manager[6].CreateParticles(position, 1, direction, 0.0f, -2.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), 0.02f, Vector2.One * 1.5f, Vector2.One * -0.03f, (global.RandomBool()) ? weapon_color2 : weapon_color3, 0.1f);
+                    global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles(position, 1, direction, 0.0f, -2.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), 0.02f, Vector2.One * 1.5f, Vector2.One * -0.03f, (global.RandomBool()) ? weapon_color2 : weapon_color3, 0.1f);
                 else
-                    global.particle_manager[6].CreateParticles(position, 1, direction, 0.0f, -2.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), -0.02f, Vector2.One * 1.5f, Vector2.One * -0.03f, weapon_color, 0.1f);
+                    global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles(position, 1, direction, 0.0f, -2.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), -0.02f, Vector2.One * 1.5f, Vector2.One * -0.03f, weapon_color, 0.1f);
 
                 // True on the single frame alpha becomes 1 (the previous step is 119/120, about
                 // 0.9917), so the arrival burst plays once.
                 if (alpha > 0.995f)
                 {
-                    global.particle_manager[3].CreateParticles(position, (global.running_slowly) ? 5 : 10, 0.07f, 0.1f, 0.05f, 0.08f, 5.0f, 6.5f, color, weapon_color, 2.5f, 3.0f);
-                    global.particle_manager[7].PushParticles(position, Vector2.Zero, 400.0f, 4.0f);
+                    global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, (global.running_slowly) ? 5 : 10, 0.07f, 0.1f, 0.05f, 0.08f, 5.0f, 6.5f, color, weapon_color, 2.5f, 3.0f);
+                    global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, Vector2.Zero, 400.0f, 4.0f);
                     if (global.vortex_loop != null && global.vortex_loop.IsPlaying)
                         global.vortex_loop.Stop(AudioStopOptions.Immediate);
                     if (global.burst_loop != null && global.burst_loop.IsPlaying)
@@ -474,13 +474,13 @@ namespace Vectorius
                 // spew particle
                 float this_scale = 0.1f + Math.Min(speed * 0.02f, 0.2f);
                 Color particle_color = Color.Lerp(weapon_color, global.C_white, weapon_flash);
-                global.particle_manager[0].CreateParticles(position, 1, direction, speed * 0.25f, 0.5f, 0.01f, 0.0f, 0.0f, Vector2.One * 0.35f, Vector2.One * -0.004f, particle_color, this_scale);
+                global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, 1, direction, speed * 0.25f, 0.5f, 0.01f, 0.0f, 0.0f, Vector2.One * 0.35f, Vector2.One * -0.004f, particle_color, this_scale);
 
                 if (spew_stars)
                 {
                     if (global.RandomBool())
-                        global.particle_manager[7].CreateBGParticles(position + global.RandomUnitVector() * 10.0f, 1, 2.5f, 5.5f, 0.17f, 0.07f, 0.0f, 0.1f, 1.9f, 2.0f);
-                    global.particle_manager[7].PushParticles(position, Vector2.Zero, 500.0f, -0.5f);
+                        global.particle_manager[(int)ParticleType.PT_SPIN1_BG].CreateBGParticles(position + global.RandomUnitVector() * 10.0f, 1, 2.5f, 5.5f, 0.17f, 0.07f, 0.0f, 0.1f, 1.9f, 2.0f);
+                    global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, Vector2.Zero, 500.0f, -0.5f);
                 }
             }
 
@@ -495,7 +495,7 @@ namespace Vectorius
             {
                 damage_recovery -= 1.0f / 60.0f;
                 if (global.AlternatingBool(8 + player_num))
-                    global.particle_manager[3].CreateParticles(position, 1, direction, speed * 0.75f, 3.0f, 0.0f, 0.0f, 0.0f, Vector2.One * 0.2f, Vector2.One * global.RandomRange(0.01f, 0.015f), Color.Lerp((global.RandomBool()) ? weapon_color2 : weapon_color3, color, global.RandomRange(0.0f, 1.0f)), 1.5f);
+                    global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 1, direction, speed * 0.75f, 3.0f, 0.0f, 0.0f, 0.0f, Vector2.One * 0.2f, Vector2.One * global.RandomRange(0.01f, 0.015f), Color.Lerp((global.RandomBool()) ? weapon_color2 : weapon_color3, color, global.RandomRange(0.0f, 1.0f)), 1.5f);
             }
             else
                 damage_recovery = 0.0f;
@@ -518,9 +518,9 @@ namespace Vectorius
             if (damage_recovery < 0.001f && !global.cheat_invulnerable)
             {
                 // do hit particles
-                global.particle_manager[0].CreateParticles(position, (global.running_slowly) ? 80 : 120, 6.0f, 9.0f, 0.07f, 0.07f, 0.1f, -0.0025f, color, weapon_color);
-                global.particle_manager[3].CreateParticles(position, (global.running_slowly) ? 6 : 8, 0.05f, 0.1f, 0.05f, 0.1f, 5.0f, 6.5f, color, weapon_color, 2.5f, 3.0f);
-                global.particle_manager[7].PushParticles(position, Vector2.Zero, 500.0f, 4.0f);
+                global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, (global.running_slowly) ? 80 : 120, 6.0f, 9.0f, 0.07f, 0.07f, 0.1f, -0.0025f, color, weapon_color);
+                global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, (global.running_slowly) ? 6 : 8, 0.05f, 0.1f, 0.05f, 0.1f, 5.0f, 6.5f, color, weapon_color, 2.5f, 3.0f);
+                global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, Vector2.Zero, 500.0f, 4.0f);
                 PlayShake(VibrationType.VT_PLAYER_DAMAGE, 1.0f, false);
 
                 // do damage logic
@@ -532,8 +532,8 @@ namespace Vectorius
                 {
                     global.bg_fill_flash = 1.0f;
                     Destroy();
-                    global.ui_manager[1].Destroy(weapon_display);
-                    global.ui_manager[1].Destroy(indicator);
+                    global.ui_manager[(int)UILayer.UIL_BACK].Destroy(weapon_display);
+                    global.ui_manager[(int)UILayer.UIL_BACK].Destroy(indicator);
                 }
                 else
                 {
@@ -547,7 +547,7 @@ namespace Vectorius
             else
             {
                 // do damaged particles
-                global.particle_manager[0].CreateParticles(position, (global.running_slowly) ? 10 : 30, 5.0f, 8.0f, 0.05f, 0.05f, 0.1f, -0.0025f, color, weapon_color);
+                global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, (global.running_slowly) ? 10 : 30, 5.0f, 8.0f, 0.05f, 0.05f, 0.1f, -0.0025f, color, weapon_color);
                 PlayShake(VibrationType.VT_PLAYER_DAMAGE, 0.2f, false);
             }
         }
@@ -605,7 +605,7 @@ namespace Vectorius
             for (int i = 0; i < 100; ++i)
             {
                 unit_vec = global.RandomUnitVector();
-                global.particle_manager[0].CreateParticles(position + unit_vec * 250.0f, 1, -unit_vec, 8.0f, 1.0f, 0.02f, 0.0f, 0.0f, Vector2.Zero, Vector2.One * 0.004f, color, weapon_color, 1.0f);
+                global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position + unit_vec * 250.0f, 1, -unit_vec, 8.0f, 1.0f, 0.02f, 0.0f, 0.0f, Vector2.Zero, Vector2.One * 0.004f, color, weapon_color, 1.0f);
             }
             weapon_flash = 1.0f;
             PlayShake(VibrationType.VT_PLAYER_HEAL, 1.0f, false);
@@ -624,7 +624,7 @@ namespace Vectorius
             for(int i = 0; i < 100; ++i)
             {
                 unit_vec = global.RandomUnitVector();
-                global.particle_manager[0].CreateParticles(position + unit_vec * 250.0f, 1, -unit_vec, 8.0f, 1.0f, 0.02f, 0.0f, 0.0f, Vector2.Zero, Vector2.One * 0.004f, color, weapon_color, 1.0f);
+                global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position + unit_vec * 250.0f, 1, -unit_vec, 8.0f, 1.0f, 0.02f, 0.0f, 0.0f, Vector2.Zero, Vector2.One * 0.004f, color, weapon_color, 1.0f);
             }
             weapon_flash = 1.0f;
             PlayShake(VibrationType.VT_PLAYER_HEAL, 1.0f, false);
@@ -852,7 +852,7 @@ namespace Vectorius
             UpdatePlayerColor();
 
             // switch the weapon list UI element
-            global.ui_manager[1].ActivateMyWeaponList(player_num);
+            global.ui_manager[(int)UILayer.UIL_BACK].ActivateMyWeaponList(player_num);
 
             // play menu sound cue
             global.audio.PlayCue("player_switch");
@@ -893,8 +893,8 @@ namespace Vectorius
             swirl = (swirl - 0.1f) % ((float)Math.PI * 2.0f);
 
             Vector2 swirlDist = global.AngleToVector(swirl);
-            global.particle_manager[1].CreateParticles(position + swirlDist * 7.0f, 1, direction, speed * 0.5f, 2.5f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), global.RandomRange(-0.07f, -0.03f), Vector2.One * 0.1f, Vector2.One * (global.RandomRange(0.01f + r * 0.02f, 0.02f + r * 0.02f)), Color.Lerp((global.RandomBool()) ? weapon_color2 : weapon_color3, weapon_color, global.RandomRange(0.0f, 1.0f)), 1.5f);
-            global.particle_manager[7].SwirlParticles(position, (0.5f + r) * 200.0f, (0.1f + r) * -0.1f, (0.1f + r) * 0.45f);
+            global.particle_manager[(int)ParticleType.PT_RING_BG].CreateParticles(position + swirlDist * 7.0f, 1, direction, speed * 0.5f, 2.5f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), global.RandomRange(-0.07f, -0.03f), Vector2.One * 0.1f, Vector2.One * (global.RandomRange(0.01f + r * 0.02f, 0.02f + r * 0.02f)), Color.Lerp((global.RandomBool()) ? weapon_color2 : weapon_color3, weapon_color, global.RandomRange(0.0f, 1.0f)), 1.5f);
+            global.particle_manager[(int)ParticleType.PT_SPIN1_BG].SwirlParticles(position, (0.5f + r) * 200.0f, (0.1f + r) * -0.1f, (0.1f + r) * 0.45f);
 
             // set charge loop volume
             if (player_num == 0)
@@ -1034,8 +1034,8 @@ namespace Vectorius
                 global.tutorial_used_charge_shot = true;
 
             // do charge flash graphics
-            global.particle_manager[0].CreateParticles(position, 50 + (int)(level * 150.0f), 3.0f, 4.0f + level * 2.0f, 0.08f, 0.05f, 1.0f, -0.002f, weapon_color2, global.C_white);
-            global.particle_manager[7].PushParticles(position, (0.5f + level) * 300.0f, (0.5f + level) * 2.5f);
+            global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, 50 + (int)(level * 150.0f), 3.0f, 4.0f + level * 2.0f, 0.08f, 0.05f, 1.0f, -0.002f, weapon_color2, global.C_white);
+            global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(position, (0.5f + level) * 300.0f, (0.5f + level) * 2.5f);
             PlayShake(VibrationType.VT_BLAST_STRONG, 0.4f + level * 0.6f, false);
 
             // sound effects
@@ -1150,8 +1150,8 @@ namespace Vectorius
                 if (swarm_burst % 2 == 0)
                     global.projectile_manager.CreateProjectile(swarm_loc, global.RandomRange(0.0f, (float)Math.PI * 2.0f), ProjectileType.PT_PLAYER_SWARM);
 
-                global.particle_manager[3].CreateParticles(swarm_loc, 1, 0.02f, 0.05f, 0.02f, 0.04f, 3.0f, 4.5f, global.C_blue1, global.C_white, 1.5f, 2.5f);
-                global.particle_manager[7].PushParticles(swarm_loc, Vector2.Zero, 150.0f, 0.2f);
+                global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(swarm_loc, 1, 0.02f, 0.05f, 0.02f, 0.04f, 3.0f, 4.5f, global.C_blue1, global.C_white, 1.5f, 2.5f);
+                global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles(swarm_loc, Vector2.Zero, 150.0f, 0.2f);
                 swarm_burst--;
                 // Filter rises from 0 to 100 as the 600 frames run out.
                 global.audio.SetBurstFilter(100.0f - ((float)swarm_burst / 6.0f));
@@ -1168,8 +1168,8 @@ namespace Vectorius
                 // Starts at 0.75 (900 / 1200) and falls to 0, so the swirl radius and strength
                 // grow as the vortex nears its end.
                 float pvol = (float)vortex_burst / (60.0f * 20.0f);
-                global.particle_manager[1].CreateParticles(vortex_loc, 1, Vector2.Zero, 0.0f, -1.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), global.RandomRange(0.01f, 0.06f), Vector2.One * global.RandomRange(1.2f, 2.0f), Vector2.One * -0.015f, Color.Lerp(global.C_blue1, global.C_white, global.RandomRange(0.0f, 1.0f)), 0.05f);
-                global.particle_manager[7].SwirlParticles(vortex_loc, 500.0f * (2.0f - pvol), 0.1f * (2.5f - pvol), 0.4f * (2.0f - pvol));
+                global.particle_manager[(int)ParticleType.PT_RING_BG].CreateParticles(vortex_loc, 1, Vector2.Zero, 0.0f, -1.0f, 0.0f, global.RandomRange(0.0f, (float)Math.PI * 2.0f), global.RandomRange(0.01f, 0.06f), Vector2.One * global.RandomRange(1.2f, 2.0f), Vector2.One * -0.015f, Color.Lerp(global.C_blue1, global.C_white, global.RandomRange(0.0f, 1.0f)), 0.05f);
+                global.particle_manager[(int)ParticleType.PT_SPIN1_BG].SwirlParticles(vortex_loc, 500.0f * (2.0f - pvol), 0.1f * (2.5f - pvol), 0.4f * (2.0f - pvol));
                 global.enemy_manager.SwirlEnemies(vortex_loc, 600.0f * (2.0f - pvol), 0.1f * (2.0f - pvol), 0.4f * (2.0f - pvol));
             }
         }

@@ -66,51 +66,51 @@ namespace Vectorius
                 switch (type)
                 {
                     case ProjectileType.PT_PLAYER_LANCER:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 5 : 15, 4.5f, 5, 0.1f, 0.04f, 1.4f, -0.0015f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 5 : 15, 4.5f, 5, 0.1f, 0.04f, 1.4f, -0.0015f, color, color2);
                         break;
                     case ProjectileType.PT_PLAYER_REFLEX:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 6 : 16, 3.5f, 5, 0.1f, 0.02f, 1.2f, -0.0017f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 6 : 16, 3.5f, 5, 0.1f, 0.02f, 1.2f, -0.0017f, color, color2);
                         break;
                     case ProjectileType.PT_PLAYER_IMPULSE:
-                        global.particle_manager[3].CreateParticles( position, global.running_slowly ? 3 : 4, 0.02f, 0.05f, 0.03f, 0.05f, 4.5f, 5.5f, color, color2, 1.7f, 2.3f);
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 30 : 40, 6.5f, 8, 0.11f, 0.08f, 0.1f, -0.006f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles( position, global.running_slowly ? 3 : 4, 0.02f, 0.05f, 0.03f, 0.05f, 4.5f, 5.5f, color, color2, 1.7f, 2.3f);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 30 : 40, 6.5f, 8, 0.11f, 0.08f, 0.1f, -0.006f, color, color2);
                         // Impulse is the only type whose death also makes an area explosion. Its
                         // radius is the range set in Create.
                         global.CreateExplosion(position, range, 60, 400, 3, color);
                         break;
                     case ProjectileType.PT_PLAYER_SPREAD:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 4 : 10, 1.5f, 4, 0.07f, 0.02f, 1, -0.001f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 4 : 10, 1.5f, 4, 0.07f, 0.02f, 1, -0.001f, color, color2);
                         break;
                     case ProjectileType.PT_PLAYER_VULCAN:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 7 : 20, 5.5f, 6, 0.1f, 0.04f, 1.6f, -0.002f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 7 : 20, 5.5f, 6, 0.1f, 0.04f, 1.6f, -0.002f, color, color2);
                         break;
                     case ProjectileType.PT_PLAYER_HUNTER:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 4 : 12, 2.5f, 5, 0.07f, 0.02f, 1, -0.001f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 4 : 12, 2.5f, 5, 0.07f, 0.02f, 1, -0.001f, color, color2);
                         break;
                     case ProjectileType.PT_PLAYER_SWARM:
-                        global.particle_manager[0].CreateParticles( position, global.running_slowly ? 4 : 12, 2.5f, 4, 0.07f, 0.02f, 1, -0.001f, color, color2);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles( position, global.running_slowly ? 4 : 12, 2.5f, 4, 0.07f, 0.02f, 1, -0.001f, color, color2);
                         break;
                     case ProjectileType.PT_ENEMY_BLASTER:
                     case ProjectileType.PT_ENEMY_BLASTER2:
                     case ProjectileType.PT_ENEMY_B3_SAT:
-                        global.particle_manager[3].CreateParticles(position, global.running_slowly ? 1 : 3, 0.02f, 0.05f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, global.running_slowly ? 1 : 3, 0.02f, 0.05f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
                         break;
                     case ProjectileType.PT_ENEMY_BOSS1:
                     case ProjectileType.PT_ENEMY_BOSS2:
                     case ProjectileType.PT_ENEMY_BOSS3:
-                        global.particle_manager[3].CreateParticles(position, global.running_slowly ? 2 : 3, 0.02f, 0.05f, 0.011f, 0.017f, 6.5f, 7.5f, color, color2, 2.7f, 3f);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, global.running_slowly ? 2 : 3, 0.02f, 0.05f, 0.011f, 0.017f, 6.5f, 7.5f, color, color2, 2.7f, 3f);
                         break;
                     case ProjectileType.PT_ENEMY_COWARD:
                     case ProjectileType.PT_ENEMY_COWARD2:
-                        global.particle_manager[3].CreateParticles(position, global.running_slowly ? 1 : 2, 0.02f, 0.04f, 0.012f, 0.015f, 5.5f, 7.5f, color, color2, 2.7f, 3f);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, global.running_slowly ? 1 : 2, 0.02f, 0.04f, 0.012f, 0.015f, 5.5f, 7.5f, color, color2, 2.7f, 3f);
                         break;
                     case ProjectileType.PT_ENEMY_HULK:
                     case ProjectileType.PT_ENEMY_HULK2:
-                        global.particle_manager[3].CreateParticles(position, global.running_slowly ? 1 : 2, 0.02f, 0.05f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, global.running_slowly ? 1 : 2, 0.02f, 0.05f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
                         break;
                     case ProjectileType.PT_ENEMY_TANK:
                     case ProjectileType.PT_ENEMY_TANK2:
-                        global.particle_manager[3].CreateParticles(position, global.running_slowly ? 1 : 3, 0.03f, 0.06f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
+                        global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, global.running_slowly ? 1 : 3, 0.03f, 0.06f, 0.01f, 0.02f, 4.5f, 5.5f, color, color2, 1.7f, 2f);
                         break;
                 }
               
@@ -659,7 +659,7 @@ namespace Vectorius
                     // VectorToAngle's result. The steered types below use the same rule.
                     rotation = rotation2 = global.VectorToAngle(movement) + (float)Math.PI;
                     // The trail particle is placed 15 units behind the shot along its direction.
-                    global.particle_manager[5].CreateParticles(position - direction * 15, 1, direction, 0f, 3, 0f, global.VectorToAngle(direction) + (float)Math.PI, 0f, draw_vec1, draw_vec2, color, 1f);
+                    global.particle_manager[(int)ParticleType.PT_GLOW_BG].CreateParticles(position - direction * 15, 1, direction, 0f, 3, 0f, global.VectorToAngle(direction) + (float)Math.PI, 0f, draw_vec1, draw_vec2, color, 1f);
                     break;
 
                 case ProjectileType.PT_PLAYER_IMPULSE:
@@ -709,7 +709,7 @@ namespace Vectorius
                     // A trail particle is made only on every other update, halving Swarm's
                     // particle count.
                     if (alternating)
-                        global.particle_manager[5].CreateParticles(position - direction * 25, 1, direction, 0f, 6, 0f, global.VectorToAngle(direction) + (float)Math.PI, 0f, draw_vec1, draw_vec2, color, 1f);
+                        global.particle_manager[(int)ParticleType.PT_GLOW_BG].CreateParticles(position - direction * 25, 1, direction, 0f, 6, 0f, global.VectorToAngle(direction) + (float)Math.PI, 0f, draw_vec1, draw_vec2, color, 1f);
 
                     alternating = !alternating;
                     break;
@@ -897,7 +897,7 @@ namespace Vectorius
                                     Destroy();
                                 else
                                 {
-                                    global.particle_manager[0].CreateParticles(position, global.running_slowly ? 2 : 7, 4.5f, 5, 0.09f, 0.04f, 1.4f, -0.0015f, color, color2);
+                                    global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles(position, global.running_slowly ? 2 : 7, 4.5f, 5, 0.09f, 0.04f, 1.4f, -0.0015f, color, color2);
 
                                     if (global.enemy_manager.enemy[global.enemy_manager.sorter[b]].boss == true)
                                     {

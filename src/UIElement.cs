@@ -259,7 +259,7 @@ namespace Vectorius {
 					}
 					else if(!fade_die && !done_fading) {
 						global.player_manager.AllShake(VibrationType.VT_WAVE_END, 1f);
-						global.particle_manager[3].CreateParticles(position, 5, 0.05f, 0.1f, 0.06f, 0.11f, 4f, 5.5f, global.C_blue1, global.C_white, 2.5f, 3f);
+						global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 5, 0.05f, 0.1f, 0.06f, 0.11f, 4f, 5.5f, global.C_blue1, global.C_white, 2.5f, 3f);
 						done_fading = true;
 					}
 					break;
@@ -354,7 +354,7 @@ namespace Vectorius {
 		public void SelectionFlash() {
 			// Sets height to 0.1 to start the expanding circle that Update grows and
 			// DrawMenuSelection draws.
-			global.particle_manager[3].CreateParticles(position, 5, 0.05f, 0.1f, 0.05f, 0.1f, 5f, 6.5f, global.C_blue1, global.C_white, 2.5f, 3f);
+			global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 5, 0.05f, 0.1f, 0.05f, 0.1f, 5f, 6.5f, global.C_blue1, global.C_white, 2.5f, 3f);
 			height = 0.1f;
 		}
 		

@@ -705,22 +705,22 @@ namespace Vectorius
 			{
 				Vector2 meter_pos = global.GetCenter ();
 				meter_pos.Y = 88.0f;
-				global.ui_manager[1].CreateUIElement ( meter_pos, UIElementType.UI_BOSS_METER );
+				global.ui_manager[(int)UILayer.UIL_BACK].CreateUIElement ( meter_pos, UIElementType.UI_BOSS_METER );
 			}
 			
 			if ( spawn_effects )
 			{
 				if ( !boss )
 				{
-					global.particle_manager[3].CreateParticles ( position, 
+					global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, 
 						global.running_slowly ? 1 + explosion_dots / 50 : 2 + explosion_dots / 30, 
 						0.4f + size * 0.01f, 0.8f + size * 0.01f, -0.04f, -0.025f, -3.0f, -1.5f, clr_1:color, clr_2:color2, a_min:0.0f, a_max:0.0f );
 					
-					global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+					global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 						-3.0f, 0.0f, 0.0f, 0.05f, Vector2.One * (0.3f + size * 0.01f), 
 						Vector2.One * -0.01f, color, 0.1f );
 					
-					global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+					global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 						-3.0f, 0.0f, (float) Math.PI, -0.05f, Vector2.One * (0.35f + size * 0.01f), 
 						Vector2.One * -0.01f, color2, 0.1f );
 				}
@@ -728,11 +728,11 @@ namespace Vectorius
 				{
 					global.audio.PlayCue ( "boss_spawn" );
 					
-					global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+					global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 						-2.0f, 0.0f, 0.0f, 0.05f, Vector2.One * 1.50f, Vector2.One * -0.01f, 
 						color, 0.1f );
 					
-					global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+					global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 						-2.0f, 0.0f, (float) Math.PI, -0.05f, Vector2.One * 1.6f, 
 						Vector2.One * -0.01f, color2, 0.1f );
 				}
@@ -772,10 +772,10 @@ namespace Vectorius
 					alpha = 1.0f;
 					death_timer = 10.0f;
 					
-					global.particle_manager[3].CreateParticles ( position, 3, 0.08f, 0.12f, 0.06f, 
+					global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, 3, 0.08f, 0.12f, 0.06f, 
 						0.09f, 5.0f, 6.0f, color, color2, 2.0f, 2.5f );
 					
-					global.particle_manager[0].CreateParticles ( position, explosion_dots / 2, 
+					global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles ( position, explosion_dots / 2, 
 						7.5f, 9.5f, 0.1f, 0.03f, 1.0f, -0.002f, color, color2 );
 
 					global.player_manager.ExplosionShake ( position, 3.0f );
@@ -784,7 +784,7 @@ namespace Vectorius
 					dying_cue = global.audio.GetCue ( "boss_dying" );
 					dying_cue.Play ();
 					
-					global.ui_manager[1].DestroyType ( UIElementType.UI_BOSS_METER );
+					global.ui_manager[(int)UILayer.UIL_BACK].DestroyType ( UIElementType.UI_BOSS_METER );
 				}
 				else if ( death_timer > 0.0f )
 				{
@@ -792,16 +792,16 @@ namespace Vectorius
 					// dying, so this counts ten seconds down.
 					death_timer -= 0.016666667f;
 					
-					global.particle_manager[0].CreateParticles ( 
+					global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles ( 
 						position + global.RandomUnitVector () * global.RandomRange ( 0.0f, size * 0.5f ), 
 						(int) (1 * (11.0f - death_timer)), 6.0f, 7.5f, 0.1f, 0.02f, 1.0f, -0.002f, color, color2 );
 					
-					global.particle_manager[3].CreateParticles ( 
+					global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( 
 						position + global.RandomUnitVector () * 
 						global.RandomRange ( 0.0f, size * 0.5f ), 1, 0.1f, 0.2f, 
 						0.01f, 0.02f, 5.0f, 6.0f, color, color2, 1.5f, 1.9f );
 					
-					global.particle_manager[7].CreateBGParticles ( position, 
+					global.particle_manager[(int)ParticleType.PT_SPIN1_BG].CreateBGParticles ( position, 
 						global.AlternatingBool ( 10 ) ? 1 : 0, 2.0f, 4.5f, 
 						0.17f, 0.05f, 0.0f, 0.1f, 1.9f, 2.0f );
 					
@@ -821,7 +821,7 @@ namespace Vectorius
 			if ( !boss && alive || boss && ( death_timer <= 0.0f || quick ) )
 			{
 				if ( boss )
-					global.ui_manager[1].DestroyType ( UIElementType.UI_BOSS_METER );
+					global.ui_manager[(int)UILayer.UIL_BACK].DestroyType ( UIElementType.UI_BOSS_METER );
 				
 				alive = false;
 				global.enemy_manager.num_enemies--;
@@ -861,29 +861,29 @@ namespace Vectorius
 					// gives 1.5.
 					float prt_mod = 1.0f + 0.002f * explosion_dots;
 					
-					global.particle_manager[2].CreateParticles ( position, global.running_slowly ? 5 + explosion_dots / 2 : 10 + explosion_dots, 
+					global.particle_manager[(int)ParticleType.PT_FLASH].CreateParticles ( position, global.running_slowly ? 5 + explosion_dots / 2 : 10 + explosion_dots, 
 						7.0f, 12.0f, 0.05f, 0.01f, new Vector2 ( 0.6f, 2.0f ), new Vector2 ( -0.0012f, -0.001f ), 1.0f, 0.01f, 
 						color, color2 );
 					
-					global.particle_manager[3].CreateParticles ( position, global.running_slowly ? 1 + explosion_dots / 30 : 2 + explosion_dots / 15, 
+					global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, global.running_slowly ? 1 + explosion_dots / 30 : 2 + explosion_dots / 15, 
 						0.05f * prt_mod, 0.1f * prt_mod, 0.03f * prt_mod, 0.04f * prt_mod, 5.0f, 6.0f, 
 						color, color2, 2.0f, 2.5f );
 					
-					global.particle_manager[1].CreateParticles ( position, global.running_slowly ? 2 + explosion_dots / 5 : 3 + explosion_dots / 3, 
+					global.particle_manager[(int)ParticleType.PT_RING_BG].CreateParticles ( position, global.running_slowly ? 2 + explosion_dots / 5 : 3 + explosion_dots / 3, 
 						1.5f * prt_mod, 3.5f * prt_mod, 0.2f * prt_mod, 0.2f * prt_mod, 
 						Vector2.One * prt_mod, new Vector2 ( 0.003f * prt_mod, 0.002f * prt_mod ), 1.0f, 0.015f, 
 						color, color2 );
 									
 					if ( !quick )
 					{
-						global.particle_manager[7].CreateBGParticles ( position, 
+						global.particle_manager[(int)ParticleType.PT_SPIN1_BG].CreateBGParticles ( position, 
 							global.running_slowly ? 1 + explosion_dots / 20 : 2 + explosion_dots / 10, 
 							1.0f * prt_mod, 3.5f, 0.15f, 0.08f, 0.0f, 0.1f, 1.9f, 2.0f );
 						
 						// The cap of 70 UI elements keeps score popups from flooding the UI layer
 						// when many enemies die at once.
-						if ( score_value > 0 && global.ui_manager[1].num_elements < 70 )
-							global.ui_manager[1].CreateUIElement ( position, UIElementType.UI_ENEMY_SCORE, 
+						if ( score_value > 0 && global.ui_manager[(int)UILayer.UIL_BACK].num_elements < 70 )
+							global.ui_manager[(int)UILayer.UIL_BACK].CreateUIElement ( position, UIElementType.UI_ENEMY_SCORE, 
 							                              this_value.ToString () );
 						
 						global.player_manager.ExplosionShake ( position, Math.Max ( 0.2f, explosion_dots / 50.0f ) );
@@ -918,23 +918,23 @@ namespace Vectorius
 				}
 				else
 				{
-					global.particle_manager[3].CreateParticles ( position, 3, 0.08f, 0.12f, 0.06f, 
+					global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, 3, 0.08f, 0.12f, 0.06f, 
 						0.09f, 5.0f, 6.0f, color, color2, 2.0f, 2.5f );
 					
-					global.particle_manager[0].CreateParticles ( position, explosion_dots, 8.5f, 10.5f, 0.1f, 
+					global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles ( position, explosion_dots, 8.5f, 10.5f, 0.1f, 
 						0.03f, 0.9f, -0.002f, color, color2 );
 					
-					global.particle_manager[0].CreateParticles ( position, explosion_dots, 0.5f, 7.5f, 0.1f, 
+					global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles ( position, explosion_dots, 0.5f, 7.5f, 0.1f, 
 						0.02f, 0.75f, -0.002f, color, color2 );
 					
-					global.particle_manager[2].CreateParticles ( position, explosion_dots * 2, 10.0f, 20.0f,
+					global.particle_manager[(int)ParticleType.PT_FLASH].CreateParticles ( position, explosion_dots * 2, 10.0f, 20.0f,
 						0.06f, 0.013f, new Vector2 ( 0.6f, 3.0f ), new Vector2 ( -0.001f, -0.001f ), 1.0f, 0.01f,
 						color, color2 );
 					
 					global.CreateExplosion ( position, 10.0f + explosion_dots * 4, 200.0f,  10 + explosion_dots * 4, 0.0f, color );
 					
 					global.player_manager.AllShake ( VibrationType.VT_BOSS_EXPLODE, 1.0f );
-					global.particle_manager[7].PushParticles ( position, Vector2.Zero, 600.0f, 3.0f );
+					global.particle_manager[(int)ParticleType.PT_SPIN1_BG].PushParticles ( position, Vector2.Zero, 600.0f, 3.0f );
 					
 					// dying_cue is set only when the death sequence started; a quick removal of a
 					// boss never creates it.
@@ -969,7 +969,7 @@ namespace Vectorius
 				{
 					alpha = Math.Min ( alpha + 0.01f, 1.0f );
 					
-					global.particle_manager[1].CreateParticles ( position, 1, Vector2.Zero, 0.0f, 3.0f, 
+					global.particle_manager[(int)ParticleType.PT_RING_BG].CreateParticles ( position, 1, Vector2.Zero, 0.0f, 3.0f, 
 						0.0f, global.RandomRange ( 0.0f, (float) Math.PI * 2.0f ), 0.0f, 
 						Vector2.One * ( 0.2f + alpha ), 
 						Vector2.One * global.RandomRange ( 0.04f, 0.06f ), 
@@ -977,14 +977,14 @@ namespace Vectorius
 					
 					if ( global.AlternatingBool ( 11 ) )
 					{
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-5.0f, 0.0f, global.RandomRange ( 0.0f, (float) Math.PI * 2.0f ), 
 							0.04f * alpha, Vector2.One * 1.0f, 
 							Vector2.One * -0.01f, color, 0.1f );
 					}
 					else
 					{
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-5.0f, 0.0f, global.RandomRange ( 0.0f, (float) Math.PI * 2.0f ), 
 							-0.04f * alpha, Vector2.One * 1.20f, 
 							Vector2.One * -0.01f, color2, 0.1f );
@@ -1247,14 +1247,14 @@ namespace Vectorius
 					{
 						stage = 3;
 						
-						global.particle_manager[3].CreateParticles ( position, 10, 0.2f, 0.3f, 0.03f, 
+						global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, 10, 0.2f, 0.3f, 0.03f, 
 							0.06f, 2.5f, 3.0f, color, color2, 0.9f, 1.4f );
 						
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-3.0f, 0.0f, 0.0f, 0.05f, Vector2.One * 1.0f, 
 							Vector2.One * 0.01f, color, 0.1f );
 						
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-3.0f, 0.0f, (float) Math.PI, -0.05f, Vector2.One * 1.2f, 
 							Vector2.One * 0.01f, color2, 0.1f );
 						
@@ -1262,14 +1262,14 @@ namespace Vectorius
 						// to mark both ends of the warp.
 						position = WarpLocation ( 500.0f );
 						
-						global.particle_manager[3].CreateParticles ( position, 10, 1.5f, 1.8f, -0.06f, 
+						global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles ( position, 10, 1.5f, 1.8f, -0.06f, 
 							-0.04f, -2.2f, -1.5f, color, color2, 0.0f, 0.0f );
 						
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-3.0f, 0.0f, 0.0f, 0.05f, Vector2.One * 1.0f, 
 							Vector2.One * -0.01f, color, 0.1f );
 						
-						global.particle_manager[6].CreateParticles ( position, 1, direction, 0.0f, 
+						global.particle_manager[(int)ParticleType.PT_SPINNER].CreateParticles ( position, 1, direction, 0.0f, 
 							-3.0f, 0.0f, (float) Math.PI, -0.05f, Vector2.One * 1.2f, 
 							Vector2.One * -0.01f, color2, 0.1f );
 					}
@@ -1297,7 +1297,7 @@ namespace Vectorius
 				prt_scale.Y = 0.4f;
 				prt_scale_spd.X = -0.005f;
 
-				global.particle_manager[5].CreateParticles ( 
+				global.particle_manager[(int)ParticleType.PT_GLOW_BG].CreateParticles ( 
 					position - direction * 30.0f, 
 					1, direction, 0.0f, 3.5f, 0.0f, 
 					global.VectorToAngle ( direction ) + (float) Math.PI, 0.0f, 
