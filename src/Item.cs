@@ -46,7 +46,7 @@ namespace Vectorius {
         public void MaybeDie() {
             scale *= 1.0f + (alpha * 0.02f);
             // About 60 updates from full alpha to gone; the slot is released only then.
-            alpha -= 0.0166666668f;
+            alpha -= GameTools.FRAME_TIME;
 
             if (alpha <= 0.0f) {
                 alive = false;
@@ -187,7 +187,7 @@ namespace Vectorius {
                 return;
             }
             if (alpha < 1.0f) {
-                alpha = MathHelper.Min(1.0f, alpha + 0.0166666668f);
+                alpha = MathHelper.Min(1.0f, alpha + GameTools.FRAME_TIME);
             }
             if((int)type < (int)ItemType.IT_SPEED || (int)type > (int)ItemType.IT_HEAL) {
                 color = global.C_blue1;

@@ -64,7 +64,7 @@ namespace Vectorius
         {
             // Alpha drops by decay/60 per update, so a particle with decay 1 and alpha 1 fades out
             // after about 60 updates.
-            alpha -= (0.5f / 30.0f) * decay;
+            alpha -= GameTools.FRAME_TIME * decay;
             // Alpha may start above 1 and stays visible at full opacity until it falls below 1;
             // only the byte written to the color is clamped.
             color.A = (byte)(Math.Min(1.0f, alpha) * 255);

@@ -198,7 +198,7 @@ namespace Vectorius
                             vl = Math.Max(vl, ivl);
                             vr = Math.Max(vr, ivr);
                             // Time only advances for shakes that produced a sample this frame.
-                            shake_time[i] += 1.0f / 60.0f;
+                            shake_time[i] += GameTools.FRAME_TIME;
                         }
                         else
                         {
@@ -493,7 +493,7 @@ namespace Vectorius
             // recovery logic/particles
             if (damage_recovery > 0.0f)
             {
-                damage_recovery -= 1.0f / 60.0f;
+                damage_recovery -= GameTools.FRAME_TIME;
                 if (global.AlternatingBool(8 + player_num))
                     global.particle_manager[(int)ParticleType.PT_RING_FG].CreateParticles(position, 1, direction, speed * 0.75f, 3.0f, 0.0f, 0.0f, 0.0f, Vector2.One * 0.2f, Vector2.One * global.RandomRange(0.01f, 0.015f), Color.Lerp((global.RandomBool()) ? weapon_color2 : weapon_color3, color, global.RandomRange(0.0f, 1.0f)), 1.5f);
             }
@@ -660,7 +660,7 @@ namespace Vectorius
                 // Normal charging adds 1/60 per frame: 174 frames (2.9 s) at base, 126 frames (2.1
                 // s) at charge_upgrade 2... 96 frames (1.6 s) at charge_upgrade 2. The
                 // rapid-charge cheat fills 2% per frame, so 50 frames.
-                charge_time = Math.Min(charge_time + ((global.cheat_rapid_charge) ? charge_full * 0.02f : (1.0f / 60.0f)), charge_full);
+                charge_time = Math.Min(charge_time + ((global.cheat_rapid_charge) ? charge_full * 0.02f : GameTools.FRAME_TIME), charge_full);
                 ChargeEffects();
             }
             else if (charge_time > 0.0f)

@@ -800,7 +800,7 @@ namespace Vectorius
         public void MaybeExplode()
         {
             //counts the timer down and destroys the projectile once it runs out
-            timer -= 1f / 60f;
+            timer -= GameTools.FRAME_TIME;
             if (timer < 0)
                 Destroy();
         }

@@ -62,18 +62,18 @@ namespace Vectorius
                 int status = 0;
                 if (global.enemy_manager.enemy_count == 0)
                 {
-                    // One fixed 60 Hz frame is 0.016666668 s. While the arena is empty, the clock
+                    // One fixed 60 Hz frame is FRAME_TIME seconds. While the arena is empty, the clock
                     // runs faster each frame. The accelerator starts at 2.0 and gains 0.1 per
                     // frame, so after one second (60 frames) it is 8.0. At spawn speed 1.0, the
                     // first empty frame advances the clock by 0.0333 s.
-                    group_time_elapsed += 0.016666668f * group_time_accelerator * global.d_spawn_speed[global.difficulty];
+                    group_time_elapsed += GameTools.FRAME_TIME * group_time_accelerator * global.d_spawn_speed[global.difficulty];
                     group_time_accelerator += 0.1f;
                 }
                 else
                 {
                     // As soon as any enemy is alive, the clock returns to normal speed and the
                     // accelerator drops back to its starting value of 2.0.
-                    group_time_elapsed += 0.016666668f * global.d_spawn_speed[global.difficulty];
+                    group_time_elapsed += GameTools.FRAME_TIME * global.d_spawn_speed[global.difficulty];
                     group_time_accelerator = 2.0f;
                 }
                 // status adds up what every active pattern returns for the current clock time. The
@@ -112,7 +112,7 @@ namespace Vectorius
 				{
 					// The countdown is scaled by difficulty spawn speed and clamped at 0. A spawn
 					// fires on the exact frame the timer reaches 0.
-					corner_timer = Math.Max (0.0f, corner_timer - 0.016666668f * global.d_spawn_speed[global.difficulty]);
+					corner_timer = Math.Max (0.0f, corner_timer - GameTools.FRAME_TIME * global.d_spawn_speed[global.difficulty]);
 					if (corner_timer == 0.0f)
 					{
 						global.audio.PlayCue ("enemy_micro_spawn");
@@ -133,7 +133,7 @@ namespace Vectorius
 					// Leaving the corner refills the timer by one frame per frame, unscaled by
 					// difficulty, up to the same 4 s ceiling. Time spent camping is therefore
 					// forgiven at real-time rate.
-					corner_timer = Math.Min (Math.Min (CORNER_TIME / 2.0f, CORNER_TIME - (corner_count * 0.5f)), corner_timer + 0.016666668f);
+					corner_timer = Math.Min (Math.Min (CORNER_TIME / 2.0f, CORNER_TIME - (corner_count * 0.5f)), corner_timer + GameTools.FRAME_TIME);
 				}
 			}
 		}

@@ -790,7 +790,7 @@ namespace Vectorius
 				{
 					// One frame at 60 fps; the boss's MaybeMove calls Destroy every frame while
 					// dying, so this counts ten seconds down.
-					death_timer -= 0.016666667f;
+					death_timer -= GameTools.FRAME_TIME;
 					
 					global.particle_manager[(int)ParticleType.PT_GLOW_FG].CreateParticles ( 
 						position + global.RandomUnitVector () * global.RandomRange ( 0.0f, size * 0.5f ), 
@@ -1114,7 +1114,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_HORDE:
-				behavior_timer += 0.016666667f;
+				behavior_timer += GameTools.FRAME_TIME;
 				
 				MoveCircular ( 0.3f * aware * global.d_move_speed[global.difficulty], 0.08f );
 				AddRotation ( 0.16f );
@@ -1124,7 +1124,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_CREEPER:
-				behavior_timer += 0.016666667f;
+				behavior_timer += GameTools.FRAME_TIME;
 				
 				MoveRangePlayer ( 0.0f, 0.0f, behavior_timer * 0.03f * aware * global.d_move_speed[global.difficulty], 20.0f, true );
 				MoveTowardsSlowPlayerRear ( 0.05f * aware * global.d_move_speed[global.difficulty], 400.0f );
@@ -1171,7 +1171,7 @@ namespace Vectorius
 							global.d_move_speed[global.difficulty], 400.0f );
 						
 						// main firing cycle down time
-						behavior_timer -= 0.016666667f;
+						behavior_timer -= GameTools.FRAME_TIME;
 						
 						if ( behavior_timer < 0.0f )
 						{
@@ -1184,7 +1184,7 @@ namespace Vectorius
 					{
 						AddRotation ( 0.15f );
 						
-						randomizer -= 0.016666667f;
+						randomizer -= GameTools.FRAME_TIME;
 						
 						if ( randomizer < 0.0f )
 						{
@@ -1217,7 +1217,7 @@ namespace Vectorius
 					* global.d_move_speed[global.difficulty], 
 					0.3f + 0.04f * aware );
 				
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 				
 				switch ( stage )
 				{
@@ -1305,7 +1305,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_B3_HORDE:
-				behavior_timer += 0.016666667f;
+				behavior_timer += GameTools.FRAME_TIME;
 				
 				MoveCircular ( 0.25f * aware * global.d_move_speed[global.difficulty], 0.09f );
 				AddRotation ( 0.18f );
@@ -1340,7 +1340,7 @@ namespace Vectorius
 				
 				if ( alpha > 0.995f )
 				{
-					behavior_timer += 0.016666667f;
+					behavior_timer += GameTools.FRAME_TIME;
 					
 					// Spin speed ramps slowly up to about 0.7 and is never reset, so boss 3
 					// circles faster the longer the fight lasts.
@@ -1515,10 +1515,10 @@ namespace Vectorius
 			// Being close to the spot behind the player speeds up the countdown by close_mod; a
 			// player moving slower than 5 speeds it up further. Once it goes negative the streaker
 			// charges forward until damage or a reset changes the timer.
-			if ( d < close_dist ) behavior_timer -= 0.016666667f * close_mod;
-			else behavior_timer -= 0.016666667f;
+			if ( d < close_dist ) behavior_timer -= GameTools.FRAME_TIME * close_mod;
+			else behavior_timer -= GameTools.FRAME_TIME;
 			
-			if ( p.speed < 5.0f ) behavior_timer -= 0.016666667f * (5.0f - p.speed) * 2.0f;
+			if ( p.speed < 5.0f ) behavior_timer -= GameTools.FRAME_TIME * (5.0f - p.speed) * 2.0f;
 			
 			if ( behavior_timer < 0.0f )
 			{
@@ -1536,7 +1536,7 @@ namespace Vectorius
 			Player p = global.ClosestPlayer ( position );
 			
 			Vector2 v = p.position + global.AngleToVector ( p.rotation ) * -dist - position;
-			if ( p.speed < 4.0f ) behavior_timer += 0.016666667f * 
+			if ( p.speed < 4.0f ) behavior_timer += GameTools.FRAME_TIME * 
 				(4.0f - p.speed) * global.d_move_speed[global.difficulty] * 0.5f;
 			
 			v.Normalize ();
@@ -1584,7 +1584,7 @@ namespace Vectorius
 		
 		public void MoveDirectionRandom ( float speed, float min_time, float max_time )
 		{
-			behavior_timer -= 0.016666667f;
+			behavior_timer -= GameTools.FRAME_TIME;
 			
 			if ( behavior_timer < 0.0f )
 			{
@@ -1603,7 +1603,7 @@ namespace Vectorius
 			}
 			
 			// Near the target the timer drains faster, so a new target comes soon after arrival.
-			if ( d < 50.0f ) behavior_timer -= ( 50.0f - d ) * 0.016666667f;
+			if ( d < 50.0f ) behavior_timer -= ( 50.0f - d ) * GameTools.FRAME_TIME;
 		}
 		
 		public void MoveDirectionRandomSplit ( float speed, float min_time, float max_time )
@@ -1611,7 +1611,7 @@ namespace Vectorius
 			// Every time the timer runs out the spider toggles random_move. On the toggle from
 			// true it may spawn a smaller child spider, as long as the enemy array is under half
 			// full.
-			behavior_timer -= 0.016666667f;
+			behavior_timer -= GameTools.FRAME_TIME;
 			
 			if ( behavior_timer < 0.0f )
 			{
@@ -1675,7 +1675,7 @@ namespace Vectorius
 		{
 			if ( speed < s )
 			{
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 			
 				if ( behavior_timer < 0.0f )
 				{
@@ -1860,7 +1860,7 @@ namespace Vectorius
 				
 				// Every 1.6 to 2 seconds a longer pause replaces the normal refire delay, which
 				// breaks the fire into volleys.
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 				if ( behavior_timer < 0.0f )
 				{
 					behavior_timer = global.RandomRange ( 1.6f, 2.0f );
@@ -1889,7 +1889,7 @@ namespace Vectorius
 						global.d_refire_rate[global.difficulty]);
 				}
 				
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 				if ( behavior_timer < 0.0f )
 				{
 						behavior_timer = global.RandomRange ( 1.7f, 2.2f );
@@ -1899,7 +1899,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BLASTER:
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 				
 				if ( behavior_timer > 0.0f )
 				{
@@ -1932,7 +1932,7 @@ namespace Vectorius
 				break;
 				
 			case EnemyType.ET_BLASTER2:
-				behavior_timer -= 0.016666667f;
+				behavior_timer -= GameTools.FRAME_TIME;
 				
 				if ( behavior_timer > 0.0f )
 				{
