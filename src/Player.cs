@@ -133,7 +133,7 @@ namespace Vectorius
         {
             global = g;
             alive = false;
-            weapon_upgrade = new int[6];
+            weapon_upgrade = new int[(int)WeaponType.WT_NUM_WEAPON_TYPES];
             shake_type = new VibrationType[MAX_ACTIVE_SHAKES];
             shake_strength = new float[MAX_ACTIVE_SHAKES];
             shake_time = new float[MAX_ACTIVE_SHAKES];
@@ -282,7 +282,7 @@ namespace Vectorius
             Respawn(p, p_num);
 
             // ORIGINAL STARTING CONDITIONS
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; ++i)
                 weapon_upgrade[i] = -1;
             weapon_upgrade[0] = 0;
             weapon = WeaponType.WT_VULCAN;
@@ -658,7 +658,7 @@ namespace Vectorius
                 }
 
                 // Normal charging adds 1/60 per frame: 174 frames (2.9 s) at base, 126 frames (2.1
-                // s) at charge_upgrade 2... 96 frames (1.6 s) at charge_upgrade 2. The
+                // s) at charge_upgrade 1, 96 frames (1.6 s) at charge_upgrade 2. The
                 // rapid-charge cheat fills 2% per frame, so 50 frames.
                 charge_time = Math.Min(charge_time + ((global.cheat_rapid_charge) ? charge_full * 0.02f : GameTools.FRAME_TIME), charge_full);
                 ChargeEffects();
@@ -836,9 +836,9 @@ namespace Vectorius
             while (!found)
             {
                 if (right)
-                    weapon = (WeaponType)(((int)weapon + 1) % 6);
+                    weapon = (WeaponType)(((int)weapon + 1) % (int)WeaponType.WT_NUM_WEAPON_TYPES);
                 else
-                    weapon = (WeaponType)(((int)weapon - 1 + 6) % 6);
+                    weapon = (WeaponType)(((int)weapon - 1 + (int)WeaponType.WT_NUM_WEAPON_TYPES) % (int)WeaponType.WT_NUM_WEAPON_TYPES);
                 if (weapon_upgrade[(int)weapon] >= 0)
                     found = true;
             }
@@ -1000,7 +1000,7 @@ namespace Vectorius
                         off_angle *= (float)Math.PI * 2.0f / 360.0f;
                         global.projectile_manager.CreateProjectile(position, rotation - off_angle, ProjectileType.PT_PLAYER_IMPULSE);
                     }
-                    refire_delay = MAX_ACTIVE_SHAKES;
+                    refire_delay = 20;
                     break;
                 case WeaponType.WT_LANCER:
                     // Full charge gives 60. The lancer burst spends 2 per frame, so it lasts about
@@ -1025,7 +1025,7 @@ namespace Vectorius
                         global.projectile_manager.CreateProjectile(position, rotation - off_angle, ProjectileType.PT_PLAYER_REFLEX);
                         global.projectile_manager.CreateProjectile(position, rotation - off_angle + (float)Math.PI, ProjectileType.PT_PLAYER_REFLEX);
                     }
-                    refire_delay = MAX_ACTIVE_SHAKES;
+                    refire_delay = 20;
                     break;
             }
 

@@ -153,7 +153,7 @@ namespace Vectorius
         public bool NoUpgrades()
         {
             bool upg = false;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; i++)
             {
                 if (player[0].weapon_upgrade[i] > -1 && i != 0)
                 {

@@ -425,7 +425,7 @@ namespace Vectorius
             // Each Setup method fills slots from 0 upward; AddSpawnPattern returns the next free
             // slot, and the final count becomes num_spawns. The order of the calls does not set
             // the timing. Start offsets decide that, which is why they can appear out of order, as
-            // in 325 to 329.
+            // in 156 to 160.
             current = AddSpawnPattern (current, EnemyType.ET_FLOATER, 2, 2, SpawnPatternTypes.SP_TOP_BOTTOM1, 0.0f, 1.0f, 0.5f);
             current = AddSpawnPattern (current, EnemyType.ET_STREAKER, 0, 1, SpawnPatternTypes.SP_CORNER2, 1.0f, 1.0f, 0.5f);
             current = AddSpawnPattern (current, EnemyType.ET_FLOATER, 1, 2, SpawnPatternTypes.SP_TOP_BOTTOM1, 40.0f, 1.0f, 0.5f);

@@ -555,7 +555,7 @@ namespace Vectorius {
 
 			c2.A = (byte) (127.5f * smaller * alpha * larger);
 			// Scales the already chosen fill alpha by larger so it fades out during the burst.
-			c.A = (byte) ((byte) (larger * c.A));
+			c.A = (byte) (larger * c.A);
 
 			DrawBoxGradientUpDown(c, (Vector2.UnitX * 640 + Vector2.UnitY * 673), 576 * smaller, 25f * (2 - larger));
 
@@ -1155,7 +1155,7 @@ namespace Vectorius {
 
 			// Slots with an upgrade level of -1 are not owned and are skipped; the count centres
 			// the row of icons.
-			for(int i = 0; i < 6; i++) {
+			for(int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; i++) {
 				if(global.player_manager.player[player_index].weapon_upgrade[i] > -1)
 					wu++;
 			}
@@ -1168,7 +1168,7 @@ namespace Vectorius {
 			adj.X = (wu - 1) / 2f * -x_offset * a;
 			adj.Y = 75;
 
-			for(int i = 0; i < 6; i++) {
+			for(int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; i++) {
 				if(global.player_manager.player[player_index].weapon_upgrade[i] > -1) {
 					if((int) global.player_manager.player[player_index].weapon == i) {
 						c1 = global.AdjustBrightness(global.player_manager.player[player_index].weapon_color, 0.8f);
