@@ -22,7 +22,7 @@ namespace Vectorius
     {
         private ISaveDevice saveDevice;
         private SharedSaveDevice sharedSaveDevice;
-        private const string fileName1 = "JoyJoy.xml";
+        private const string fileName = "JoyJoy.xml";
         private readonly XmlSerializer serializer;
         private GameSaveData GameDataSaved;
         private GameSaveData GameDataLoaded;
@@ -133,7 +133,7 @@ namespace Vectorius
 
         public int[] difficulty_selections = new int[] { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
 
-        public string[,] difficult_strings = new string[,] {
+        public string[,] difficulty_strings = new string[,] {
             {"RELAXED", "Relaxing gameplay pace, ideal for those getting used to twin-stick controls."}, 
             {"MODERATE", "Decent pace for getting used to the controls and rules of the game."}, 
             {"NORMAL", "A solid challenge for twin-stick shooter players."}, 
@@ -261,12 +261,12 @@ namespace Vectorius
             {
                 return false;
             }
-            int save_box1 = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(global.GetCenter() + Vector2.UnitY * 280.0f, UIElementType.UI_TUTORIAL_BOX, "LOADING", "Do not turn off your Xbox");
-            if (save_box1 > -1)
+            int save_box = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(global.GetCenter() + Vector2.UnitY * 280.0f, UIElementType.UI_TUTORIAL_BOX, "LOADING", "Do not turn off your Xbox");
+            if (save_box > -1)
             {
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].alpha = 1.0f;
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].anim_state = 8.0f;
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].fade_speed = 4.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].alpha = 1.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].anim_state = 8.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].fade_speed = 4.0f;
             }            
             sharedSaveDevice = new SharedSaveDevice("JoyJoy");
             Components.Add(sharedSaveDevice);
@@ -297,12 +297,12 @@ namespace Vectorius
             try
             {
                 // With no save file, global keeps its default unlocks and stats.
-                if (!saveDevice.FileExists(fileName1))
+                if (!saveDevice.FileExists(fileName))
                 {
                     Trace.WriteLine("Failed to find file.");
                     return;
                 }
-                if (!saveDevice.Load(fileName1, DeserializeSaveData))
+                if (!saveDevice.Load(fileName, DeserializeSaveData))
                 {
                     Trace.WriteLine("Failed to load file.");
                     return;
@@ -325,12 +325,12 @@ namespace Vectorius
             {
                 return;
             }
-            int save_box1 = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(global.GetCenter() + Vector2.UnitY * 280.0f, UIElementType.UI_TUTORIAL_BOX, "SAVING", "Do not turn off your Xbox");
-            if (save_box1 > -1)
+            int save_box = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(global.GetCenter() + Vector2.UnitY * 280.0f, UIElementType.UI_TUTORIAL_BOX, "SAVING", "Do not turn off your Xbox");
+            if (save_box > -1)
             {
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].alpha = 1.0f;
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].anim_state = 8.0f;
-                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box1].fade_speed = 4.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].alpha = 1.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].anim_state = 8.0f;
+                ui_manager[(int)UILayer.UIL_FRONT].ui_element[save_box].fade_speed = 4.0f;
             }
             // Saving runs on its own thread so the frame loop keeps going while the device writes.
             // GameDataSaved is filled at the start of that thread.
@@ -340,13 +340,13 @@ namespace Vectorius
                 try
                 {                    
                     // Delete file if one already exists
-                    if (saveDevice.FileExists(fileName1))
+                    if (saveDevice.FileExists(fileName))
                     {
                         // Any existing file is removed first, so the write always creates a fresh
                         // file.
-                        saveDevice.Delete(fileName1);
+                        saveDevice.Delete(fileName);
                     }
-                    if (!saveDevice.Save(fileName1, SerializeSaveData))
+                    if (!saveDevice.Save(fileName, SerializeSaveData))
                     {
                         Trace.WriteLine("Failed to save file.");
                         return;
@@ -559,7 +559,7 @@ namespace Vectorius
             watch.Reset();
             watch.Start();
 
-            if (base.IsActive)
+            if (IsActive)
             {
                 audio.Update(gameTime);
                 if (first_frame)
@@ -574,7 +574,7 @@ namespace Vectorius
                 // Intro frames are skipped so storage is not touched before the title appears.
                 // Trial status is rechecked every frame, so a purchase made mid-session is picked
                 // up here.
-                if (game_state != GameState.GS_INTRO && game_state != default(GameState))
+                if (game_state != GameState.GS_INTRO && game_state != GameState.GS_CONTROL)
                 {
                     if (Guide.IsTrialMode)
                     {
@@ -976,7 +976,7 @@ namespace Vectorius
                             game_state = GameState.GS_CAMPAIGN_SELECT;
                             sub_state = 0;
                             menu_selection = 0;
-                            global.difficulty = 2;
+                            global.difficulty = (int)Difficulty.D_NORMAL;
                             global.pause_player = 0;
                             break;
                         // CHALLENGES
@@ -986,7 +986,7 @@ namespace Vectorius
                             game_state = GameState.GS_CHALLENGE_SELECT;
                             sub_state = 0;
                             menu_selection = 0;
-                            global.difficulty = 2;
+                            global.difficulty = (int)Difficulty.D_NORMAL;
                             global.pause_player = 0;
                             break;
                         // MODIFIERS
@@ -1056,8 +1056,8 @@ namespace Vectorius
 				    // The challenge index starts at 0 to match the first highlighted entry, and
 				    // follows the cursor after that.
 				    global.challenge = 0;
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "CHALLENGE");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 90;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "CHALLENGE");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 90;
 				    center.Y -= 59;
                     challenge_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "CHALLENGE 1", "SWARMER LIGHT");
                     challenge_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "CHALLENGE 2", "SHOOTER LIGHT");
@@ -1195,8 +1195,8 @@ namespace Vectorius
             switch ( sub_state )
             {
                 case(0):
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "STARTING WAVE");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 90;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "STARTING WAVE");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 90;
 				    center.Y -= 59;
                     campaign_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "WAVE 1", "ONE WEAPON");
                     campaign_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "WAVE 5", "ALL WEAPONS");
@@ -1354,8 +1354,8 @@ namespace Vectorius
             switch ( sub_state )
             {
                 case(0):
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "MODIFIERS");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 90;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "MODIFIERS");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 90;
 				    center.Y -= 59;
                     cheat_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_DOUBLE, "QUICK CHARGE", (global.cheat_rapid_charge ? "ON!" : "OFF"));
                     cheat_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_DOUBLE, "RAPID FIRE", (global.cheat_rapid_fire ? "ON!" : "OFF"));
@@ -1528,8 +1528,8 @@ namespace Vectorius
             switch ( sub_state )
             {
                 case(0):
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "OPTIONS");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 53.0f;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "OPTIONS");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 53.0f;
 				    center.Y -= 21.0f;
                     option_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_DOUBLE, "Vibration", (global.option_vibration ? "ON" : "Off"));
                     option_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_DOUBLE, "Sound Effects", (global.option_sfx ? "ON" : "Off"));
@@ -1643,8 +1643,8 @@ namespace Vectorius
             switch ( sub_state )
             {
                 case(0):
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "DIFFICULTY");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 102.5f;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "DIFFICULTY");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 102.5f;
 				    center.Y -= 71.0f;
                     difficulty_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "RELAXED");
                     difficulty_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "MODERATE");
@@ -1659,11 +1659,11 @@ namespace Vectorius
 				    // the menus, it starts at NORMAL.
 				    if (!global.paused)
 				    {
-					    menu_selection = 2;
+					    menu_selection = (int)Difficulty.D_NORMAL;
 				    }
                     ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].selected = true;
 				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() - Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, "DIFFICULTY SCORING", "Higher difficulties are higher scoring, with Bonus difficulties similar to Hard");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficult_strings[menu_selection, 0], difficult_strings[menu_selection, 1]);
+				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficulty_strings[menu_selection, 0], difficulty_strings[menu_selection, 1]);
 				    if (!ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].unlock)
 				    {
 					    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 280.0f, UIElementType.UI_EXPLANATION_BOX, unlock_difficulty_strings[menu_selection, 0], unlock_difficulty_strings[menu_selection, 1]);
@@ -1694,7 +1694,7 @@ namespace Vectorius
                     global.audio.PlayCue("ui_move");
 				    ui_manager[(int)UILayer.UIL_MIDDLE].DestroyType(UIElementType.UI_EXPLANATION_BOX);
 				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() - Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, "DIFFICULTY SCORING", "Higher difficulties are higher scoring, with Bonus difficulties similar to Hard");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficult_strings[menu_selection, 0], difficult_strings[menu_selection, 1]);
+				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficulty_strings[menu_selection, 0], difficulty_strings[menu_selection, 1]);
 				    if (!ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].unlock)
 				    {
 					    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 280.0f, UIElementType.UI_EXPLANATION_BOX, unlock_difficulty_strings[menu_selection, 0], unlock_difficulty_strings[menu_selection, 1]);
@@ -1711,7 +1711,7 @@ namespace Vectorius
                     global.audio.PlayCue("ui_move");
 				    ui_manager[(int)UILayer.UIL_MIDDLE].DestroyType(UIElementType.UI_EXPLANATION_BOX);
 				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(global.GetCenter() - Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, "DIFFICULTY SCORING", "Higher difficulties are higher scoring, with Bonus difficulties similar to Hard");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficult_strings[menu_selection, 0], difficult_strings[menu_selection, 1]);
+				    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 200.0f, UIElementType.UI_EXPLANATION_BOX, difficulty_strings[menu_selection, 0], difficulty_strings[menu_selection, 1]);
 				    if (!ui_manager[(int)UILayer.UIL_FRONT].ui_element[difficulty_selections[menu_selection]].unlock)
 				    {
 					    ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center + Vector2.UnitY * 280.0f, UIElementType.UI_EXPLANATION_BOX, unlock_difficulty_strings[menu_selection, 0], unlock_difficulty_strings[menu_selection, 1]);
@@ -1809,16 +1809,16 @@ namespace Vectorius
             switch ( sub_state )
             {
                 case(0):
-				    int horizontal_backdrop0;
+				    int horizontal_backdrop;
 				    if (global.paused)
 				    {
-						horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "Buy ralvelia JoyJoy and Continue Playing?");
+						horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "Buy ralvelia JoyJoy and Continue Playing?");
 				    }
 				    else
 				    {
-						horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "Buy ralvelia JoyJoy?");
+						horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "Buy ralvelia JoyJoy?");
 				    }
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 52.5f;
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 52.5f;
 				    center.Y -= 21.0f;
                     menu_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "YES!");
                     menu_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "ONLY A DOLLAR? SURE");
@@ -2174,9 +2174,9 @@ namespace Vectorius
 							    state_timer = 0.0f;
 							    ui_manager[(int)UILayer.UIL_BACK].Destroy(challenge_timer);
 						    }
-						    int winGame = ui_manager[(int)UILayer.UIL_BACK].CreateUIElement(global.GetCenter(), UIElementType.UI_FINISHED_TITLE, global.FinishedString(), "You Scored " + global.score_total.ToString());
-						    ui_manager[(int)UILayer.UIL_BACK].ui_element[winGame].display_string3 = "You Destroyed " + global.stats_enemies_destroyed.ToString() + " Enemies";
-						    ui_manager[(int)UILayer.UIL_BACK].ui_element[winGame].display_string4 = "You Lived " + global.FloatToStringTime(global.stats_seconds_played);
+						    int finished_title = ui_manager[(int)UILayer.UIL_BACK].CreateUIElement(global.GetCenter(), UIElementType.UI_FINISHED_TITLE, global.FinishedString(), "You Scored " + global.score_total.ToString());
+						    ui_manager[(int)UILayer.UIL_BACK].ui_element[finished_title].display_string3 = "You Destroyed " + global.stats_enemies_destroyed.ToString() + " Enemies";
+						    ui_manager[(int)UILayer.UIL_BACK].ui_element[finished_title].display_string4 = "You Lived " + global.FloatToStringTime(global.stats_seconds_played);
 						    ui_manager[(int)UILayer.UIL_BACK].DestroyType(UIElementType.UI_TUTORIAL_BOX);
                         }
 					    // The charge tip shows after 10 seconds of wave 1. On waves 2 to 5 it
@@ -2726,8 +2726,8 @@ namespace Vectorius
                 switch (pause_state)
                 {
                     case (0):
-                        int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "PAUSED");
-				        ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 66.0f;
+                        int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "PAUSED");
+				        ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 66.0f;
 				        center.Y -= 34.0f;
                         menu_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "RESUME");
                         menu_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "MODIFIERS");
@@ -2859,8 +2859,8 @@ namespace Vectorius
             switch (pause_state)
             {
                 case (0):
-                    int horizontal_backdrop0 = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "PLAY AGAIN?");
-				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop0].height = 43.0f;
+                    int horizontal_backdrop = ui_manager[(int)UILayer.UIL_MIDDLE].CreateUIElement(center, UIElementType.UI_HORIZONTAL_BACKDROP, "PLAY AGAIN?");
+				    ui_manager[(int)UILayer.UIL_MIDDLE].ui_element[horizontal_backdrop].height = 43.0f;
 				    center.Y -= 9.0f;
                     menu_selections[0] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 0.0f, UIElementType.UI_MENU_GAME, "YES");
                     menu_selections[1] = ui_manager[(int)UILayer.UIL_FRONT].CreateUIElement(center + Vector2.UnitY * 25.0f, UIElementType.UI_MENU_GAME, "NO");
@@ -3059,9 +3059,9 @@ namespace Vectorius
 		{
 			if ( game_state == GameState.GS_GAMEPLAY || global.paused )
 			{
-				// The local copy only detects a change of set in this frame. The field
-				// this.old_color_set keeps the set being faded from until the slide reaches 0.
-				int old_color_set = color_set;
+				// previous_color_set only detects a change of set in this frame. The field
+				// old_color_set keeps the set being faded from until the slide reaches 0.
+				int previous_color_set = color_set;
 				// Challenges map straight onto color sets 0 to 5. In the campaign, each 8-wave
 				// block has its own set, and every 4th wave uses an alternate set.
 				if ( global.challenge >= 0 )
@@ -3101,7 +3101,7 @@ namespace Vectorius
 						color_set = 2;
 					}
 				}
-				if ( old_color_set != color_set )
+				if ( previous_color_set != color_set )
 				{
 					// A new set restarts the crossfade at full weight toward the old colors.
 					color_slide = 1.0f;
@@ -3109,14 +3109,14 @@ namespace Vectorius
 				else
 				{
 					// The slide falls 0.5 per second, so a set change takes 2 seconds to fade in.
-					color_slide = (float)Math.Max(0.0f, color_slide - GameTools.FRAME_TIME * 0.5f);
+					color_slide = Math.Max(0.0f, color_slide - GameTools.FRAME_TIME * 0.5f);
 					if ( color_slide > 0.0f )
 					{
 						player_manager.UpdateColors();
 					}
 					if ( color_slide == 0.0f )
 					{
-						this.old_color_set = color_set;
+						old_color_set = color_set;
 					}
 				}
 			}
@@ -3159,13 +3159,13 @@ namespace Vectorius
 					global.C_red2 = global.C_6_r2;
 					break;
 			}
-			if ( this.old_color_set != color_set )
+			if ( old_color_set != color_set )
 			{
 				Color co_b1;
 				Color co_b2;
 				Color co_r1;
 				Color co_r2;
-				switch ( this.old_color_set )
+				switch ( old_color_set )
 				{
 					case ( 0 ):
 						co_b1 = global.C_1_b1;
@@ -3222,7 +3222,7 @@ namespace Vectorius
 			global.C_bg_gradient = Color.Lerp(global.C_gold3, global.C_white, Math.Min(global.bg_fill_flash, 1.0f));
 			global.C_bg_fill = Color.Lerp(global.C_bg_fill, global.C_white, Math.Min(global.bg_fill_flash, 0.8f));
 			// The flash decays 2 per second, so a full 1.0 flash lasts half a second.
-			global.bg_fill_flash = (float)Math.Max(0.0f, global.bg_fill_flash - GameTools.FRAME_TIME * 2.0f);
+			global.bg_fill_flash = Math.Max(0.0f, global.bg_fill_flash - GameTools.FRAME_TIME * 2.0f);
 			// Background bars spawn every 0.3 to 0.5 seconds, and keep spawning behind the respawn
 			// prompt.
 			if ( !global.paused || respawn_done )
@@ -3286,11 +3286,11 @@ namespace Vectorius
 
         public void MenuDraw()
         {
-            base.GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
+            GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
             
             sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             // The gradient is drawn additively at screen center, scaled 2x, under everything else.
-            sprite_batch.Draw(textures[global.bg_texture_index], new Vector2(640.0f, 360.0f), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
+            sprite_batch.Draw(textures[global.bg_texture_index], global.GetCenter(), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
             sprite_batch.End();
             
             sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
@@ -3308,10 +3308,10 @@ namespace Vectorius
 
         public void GameplayDraw()
         {
-            base.GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
+            GraphicsDevice.Clear(global.AdjustBrightness(global.C_bg_fill, 1.0f));
 
             sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
-            sprite_batch.Draw(textures[global.bg_texture_index], new Vector2(640.0f, 360.0f), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
+            sprite_batch.Draw(textures[global.bg_texture_index], global.GetCenter(), null, global.C_bg_gradient, 0.0f, texture_centers[global.bg_texture_index], new Vector2(2.0f, 2.0f), SpriteEffects.None, 0.0f);
             sprite_batch.End();
             
             sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
@@ -3463,7 +3463,7 @@ namespace Vectorius
         {
             Color fill;
             Rectangle half_source = Rectangle.Empty;
-            Vector2 player_center = Vector2.Zero;
+            Vector2 enemy_center = Vector2.Zero;
             int index = 0;
             // Enemies are drawn in sorter order, which SortEnemies refreshes every GameplayUpdate,
             // not in slot order.
@@ -3476,16 +3476,16 @@ namespace Vectorius
                 // color and flash, the bottom half gets color2.
                 half_source.Width = (int)(texture_centers[enemy_manager.enemy[index].texture_index].X * 2.0f);
                 half_source.Height = (int)(texture_centers[enemy_manager.enemy[index].texture_index].X * 2.0f);
-                player_center = texture_centers[enemy_manager.enemy[index].texture_index];
-                player_center.Y /= 2.0f;
+                enemy_center = texture_centers[enemy_manager.enemy[index].texture_index];
+                enemy_center.Y /= 2.0f;
                 fill = enemy_manager.enemy[index].color;
                 fill = Color.Lerp(fill, global.C_white, enemy_manager.enemy[index].flash);
                 fill.A = (byte)Math.Min(255, (enemy_manager.enemy[index].alpha * 255.0f));
-                sprite_batch.Draw(textures[enemy_manager.enemy[index].texture_index], enemy_manager.enemy[index].position, half_source, fill, enemy_manager.enemy[index].rotation, player_center, enemy_manager.enemy[index].scale, SpriteEffects.None, 0.0f);
+                sprite_batch.Draw(textures[enemy_manager.enemy[index].texture_index], enemy_manager.enemy[index].position, half_source, fill, enemy_manager.enemy[index].rotation, enemy_center, enemy_manager.enemy[index].scale, SpriteEffects.None, 0.0f);
                 half_source.Y = (int)(texture_centers[enemy_manager.enemy[index].texture_index].Y);
                 fill = enemy_manager.enemy[index].color2;
                 fill.A = (byte)Math.Min(255, (enemy_manager.enemy[index].alpha * 255.0f));
-                sprite_batch.Draw(textures[enemy_manager.enemy[index].texture_index], enemy_manager.enemy[index].position, half_source, fill, enemy_manager.enemy[index].rotation, player_center, enemy_manager.enemy[index].scale, SpriteEffects.None, 0.0f);
+                sprite_batch.Draw(textures[enemy_manager.enemy[index].texture_index], enemy_manager.enemy[index].position, half_source, fill, enemy_manager.enemy[index].rotation, enemy_center, enemy_manager.enemy[index].scale, SpriteEffects.None, 0.0f);
             }
         }
 
@@ -3606,12 +3606,12 @@ namespace Vectorius
                         fill = global.C_blue2;
                         fill.A = (byte)Math.Min(255, (item_manager.item[i].alpha * 255.0f));
                         sprite_batch.Draw(textures[item_manager.item[i].texture_index3], item_manager.item[i].position + Vector2.One * 2.0f, null, fill, item_manager.item[i].rotation, texture_centers[item_manager.item[i].texture_index3], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
-                        sprite_batch.Draw(textures[item_manager.item[i].texture_index2], item_manager.item[i].position + Vector2.One * 2.0f, null, fill, item_manager.item[i].rotation + (float)(Math.PI * 0.25f), texture_centers[item_manager.item[i].texture_index2], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
+                        sprite_batch.Draw(textures[item_manager.item[i].texture_index2], item_manager.item[i].position + Vector2.One * 2.0f, null, fill, item_manager.item[i].rotation + MathHelper.PiOver4, texture_centers[item_manager.item[i].texture_index2], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
 
                         fill = item_manager.item[i].color;
                         fill.A = (byte)Math.Min(255, (item_manager.item[i].alpha * 255.0f));
                         sprite_batch.Draw(textures[item_manager.item[i].texture_index3], item_manager.item[i].position, null, fill, item_manager.item[i].rotation, texture_centers[item_manager.item[i].texture_index3], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
-                        sprite_batch.Draw(textures[item_manager.item[i].texture_index2], item_manager.item[i].position, null, fill, item_manager.item[i].rotation + (float)(Math.PI * 0.25f), texture_centers[item_manager.item[i].texture_index2], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
+                        sprite_batch.Draw(textures[item_manager.item[i].texture_index2], item_manager.item[i].position, null, fill, item_manager.item[i].rotation + MathHelper.PiOver4, texture_centers[item_manager.item[i].texture_index2], item_manager.item[i].scale, SpriteEffects.None, 0.0f);
                     }
                     else
                     {
