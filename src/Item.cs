@@ -146,13 +146,13 @@ namespace Vectorius {
 
                     break;
             }
-            // The values below 10 are the upgrade and heal items; bombs play star_spawn instead.
-            if ((int)type < 10) {
+            // The kinds before the bombs are the upgrade and heal items; bombs play star_spawn instead.
+            if (type < ItemType.IT_BOMB_VORTEX) {
                 global.audio.PlayCue("upgrade_spawn");
             }
 
             // The first six enum values are weapons; the badge shows the weapon's current level.
-            if ((int)type < 6) {
+            if ((int)type < (int)WeaponType.WT_NUM_WEAPON_TYPES) {
                 switch (global.player_manager.player[0].weapon_upgrade[(int)type]) {
                     case -1:
                         texture_index3 = (int)TextureList.ICON_POWER1;
@@ -189,7 +189,7 @@ namespace Vectorius {
             if (alpha < 1.0f) {
                 alpha = MathHelper.Min(1.0f, alpha + GameTools.FRAME_TIME);
             }
-            if((int)type < (int)ItemType.IT_SPEED || (int)type > (int)ItemType.IT_HEAL) {
+            if(type < ItemType.IT_SPEED || type > ItemType.IT_HEAL) {
                 color = global.C_blue1;
             }
             else {
@@ -204,7 +204,7 @@ namespace Vectorius {
             glow_delay--;
             if (glow_delay <= 0) {
                 // Star bombs glow every 5 updates, other items every 3.
-                if ((int)type > (int)ItemType.IT_HEAL) {
+                if (type > ItemType.IT_HEAL) {
                     global.particle_manager[(int)ParticleType.PT_SPIN1].CreateParticles(
                         position,
                         1,

@@ -828,10 +828,10 @@ namespace Vectorius
 				global.enemy_manager.enemy_count -= enemy_count;
 				int this_value;
 				
-				if ( global.difficulty == 5 )
+				if ( global.difficulty == (int)Difficulty.D_LIGHTNING )
 					this_value = score_value / 2;
 				
-				else if ( global.difficulty == 6 )
+				else if ( global.difficulty == (int)Difficulty.D_ARMORED )
 					this_value = score_value * 2;
 				
 				else
@@ -1011,8 +1011,7 @@ namespace Vectorius
 				// Spiders hitting a border are redirected toward the arena centre (640, 360).
 				if ( type == EnemyType.ET_SPIDER )
 				{
-					move_target.X = 640.0f;
-					move_target.Y = 360.0f;
+					move_target = global.GetCenter ();
 				}
 				else if ( type == EnemyType.ET_B2_PROJ )
 				{
@@ -1411,8 +1410,7 @@ namespace Vectorius
 		public void FacePosition ( Vector2 pos )
 		{
 			Vector2 v = position - pos;
-			float a = global.VectorToAngle ( v );
-			rotation = a;
+			rotation = global.VectorToAngle ( v );
 		}
 		
 		public void AvoidPosition ( Vector2 pos, float strength, float dist )
@@ -1693,8 +1691,8 @@ namespace Vectorius
 		public void SmoothTurnTowardsPlayer ( float cap, float accel )
 		{
 			Vector2 v = position - global.ClosestPlayerPosition ( position );
-			float float_z = global.VectorToAngle ( v );
-			float b = global.AngleDiff ( float_z, rotation );
+			float target_angle = global.VectorToAngle ( v );
+			float b = global.AngleDiff ( target_angle, rotation );
 			b = accel * b;
 			
 			if ( b < -cap ) b = -cap;
