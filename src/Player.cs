@@ -284,7 +284,7 @@ namespace Vectorius
             // ORIGINAL STARTING CONDITIONS
             for (int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; ++i)
                 weapon_upgrade[i] = -1;
-            weapon_upgrade[0] = 0;
+            weapon_upgrade[(int)WeaponType.WT_VULCAN] = 0;
             weapon = WeaponType.WT_VULCAN;
             charge_upgrade = 0;
             speed_upgrade = 0;

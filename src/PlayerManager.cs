@@ -92,14 +92,14 @@ namespace Vectorius
         public void CopyPlayerUpgrades()
         {
             // Copies all six weapon slots, including -1 for slots the first player never unlocked.
-            player[1].weapon_upgrade[0] = player[0].weapon_upgrade[0];
-            player[1].weapon_upgrade[2] = player[0].weapon_upgrade[2];
-            player[1].weapon_upgrade[4] = player[0].weapon_upgrade[4];
+            player[1].weapon_upgrade[(int)WeaponType.WT_VULCAN] = player[0].weapon_upgrade[(int)WeaponType.WT_VULCAN];
+            player[1].weapon_upgrade[(int)WeaponType.WT_LANCER] = player[0].weapon_upgrade[(int)WeaponType.WT_LANCER];
+            player[1].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = player[0].weapon_upgrade[(int)WeaponType.WT_IMPULSE];
 
-            player[1].weapon_upgrade[3] = player[0].weapon_upgrade[3];
-            player[1].weapon_upgrade[5] = player[0].weapon_upgrade[5];
+            player[1].weapon_upgrade[(int)WeaponType.WT_SPREAD] = player[0].weapon_upgrade[(int)WeaponType.WT_SPREAD];
+            player[1].weapon_upgrade[(int)WeaponType.WT_REFLEX] = player[0].weapon_upgrade[(int)WeaponType.WT_REFLEX];
 
-            player[1].weapon_upgrade[1] = player[0].weapon_upgrade[1];
+            player[1].weapon_upgrade[(int)WeaponType.WT_HUNTER] = player[0].weapon_upgrade[(int)WeaponType.WT_HUNTER];
 
             player[1].armor_upgrade = player[0].armor_upgrade;
             player[1].charge_upgrade = player[0].charge_upgrade;
@@ -290,9 +290,9 @@ namespace Vectorius
                 {
                     case 0:
                         // Setting slot 0 to -1 takes the starting weapon away for this challenge.
-                        player[i].weapon_upgrade[0] = -1;
-                        player[i].weapon_upgrade[2] = 2;
-                        player[i].weapon_upgrade[1] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = -1;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 2;
                         player[i].weapon = WeaponType.WT_HUNTER;
 
                         player[i].UpgradeSpeed();
@@ -303,8 +303,8 @@ namespace Vectorius
                         break;
 
                     case 1:
-                        player[i].weapon_upgrade[3] = 2;
-                        player[i].weapon_upgrade[0] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 2;
 
                         player[i].weapon = WeaponType.WT_VULCAN;
 
@@ -317,9 +317,9 @@ namespace Vectorius
                         break;
 
                     case 2:
-                        player[i].weapon_upgrade[0] = -1;
-                        player[i].weapon_upgrade[5] = 2;
-                        player[i].weapon_upgrade[4] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = -1;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 2;
                         player[i].weapon = WeaponType.WT_IMPULSE;
 
                         player[i].UpgradeSpeed();
@@ -331,10 +331,10 @@ namespace Vectorius
                         break;
 
                     case 3:
-                        player[i].weapon_upgrade[0] = -1;
-                        player[i].weapon_upgrade[2] = 2;
-                        player[i].weapon_upgrade[4] = 2;
-                        player[i].weapon_upgrade[3] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = -1;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 2;
                         player[i].weapon = WeaponType.WT_LANCER;
 
                         player[i].UpgradeArmor();
@@ -350,9 +350,9 @@ namespace Vectorius
                     // Cases 4 and 5 set no weapon, so the ship keeps whichever weapon it already
                     // had.
                     case 4:
-                        player[i].weapon_upgrade[0] = 2;
-                        player[i].weapon_upgrade[5] = 2;
-                        player[i].weapon_upgrade[1] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 2;
 
                         player[i].UpgradeSpeed();
                         player[i].UpgradeSpeed();
@@ -365,12 +365,12 @@ namespace Vectorius
                         break;
 
                     case 5:
-                        player[i].weapon_upgrade[0] = 2;
-                        player[i].weapon_upgrade[2] = 2;
-                        player[i].weapon_upgrade[4] = 2;
-                        player[i].weapon_upgrade[3] = 2;
-                        player[i].weapon_upgrade[5] = 2;
-                        player[i].weapon_upgrade[1] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 2;
+                        player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 2;
 
                         player[i].UpgradeSpeed();
                         player[i].UpgradeSpeed();
@@ -392,12 +392,12 @@ namespace Vectorius
             for (int i = 0; i < num_players; i++)
             {
 
-                player[i].weapon_upgrade[0] = 2;
-                player[i].weapon_upgrade[2] = 2;
-                player[i].weapon_upgrade[4] = 2;
-                player[i].weapon_upgrade[3] = 2;
-                player[i].weapon_upgrade[5] = 2;
-                player[i].weapon_upgrade[1] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 2;
+                player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 2;
 
                 player[i].UpgradeSpeed();
                 player[i].UpgradeSpeed();
@@ -416,12 +416,12 @@ namespace Vectorius
             {
 
                 // Setting every slot to 0 also unlocks the slots that ResetPlayers left at -1.
-                player[i].weapon_upgrade[0] = 0;
-                player[i].weapon_upgrade[2] = 0;
-                player[i].weapon_upgrade[4] = 0;
-                player[i].weapon_upgrade[3] = 0;
-                player[i].weapon_upgrade[5] = 0;
-                player[i].weapon_upgrade[1] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 0;
 
                 player[i].UpdatePlayerColor();
             }
@@ -434,12 +434,12 @@ namespace Vectorius
             for (int i = 0; i < num_players; i++)
             {
 
-                player[i].weapon_upgrade[0] = 1;
-                player[i].weapon_upgrade[2] = 1;
-                player[i].weapon_upgrade[4] = 1;
-                player[i].weapon_upgrade[3] = 1;
-                player[i].weapon_upgrade[5] = 1;
-                player[i].weapon_upgrade[1] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = 1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = 1;
 
                 player[i].UpgradeSpeed();
                 player[i].UpgradeArmor();
@@ -547,12 +547,12 @@ namespace Vectorius
 
                 // Slot 0 stays unlocked at level 0 and every other slot is -1, which is the state
                 // NoUpgrades reports as no upgrades.
-                player[i].weapon_upgrade[0] = 0;
-                player[i].weapon_upgrade[1] = -1;
-                player[i].weapon_upgrade[2] = -1;
-                player[i].weapon_upgrade[3] = -1;
-                player[i].weapon_upgrade[4] = -1;
-                player[i].weapon_upgrade[5] = -1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_VULCAN] = 0;
+                player[i].weapon_upgrade[(int)WeaponType.WT_HUNTER] = -1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_LANCER] = -1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_SPREAD] = -1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_IMPULSE] = -1;
+                player[i].weapon_upgrade[(int)WeaponType.WT_REFLEX] = -1;
 
                 player[i].armor_upgrade = 0;
                 player[i].speed_upgrade = 0;

@@ -1151,21 +1151,21 @@ namespace Vectorius {
 			Vector2 point = global.player_manager.player[player_index].position;
 			Vector2 adj = Vector2.Zero;
 			Vector2 highlight = Vector2.Zero;
-			int wu = 0;
+			int num_weapons = 0;
 
 			// Slots with an upgrade level of -1 are not owned and are skipped; the count centres
 			// the row of icons.
 			for(int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; i++) {
 				if(global.player_manager.player[player_index].weapon_upgrade[i] > -1)
-					wu++;
+					num_weapons++;
 			}
 
 			// a eases from 0.5 to 1 as alpha rises, so the icons spread out from half spacing
 			// while fading in.
 			float a = 0.5f + 0.5f * (1 - (1 - alpha) * (1 - alpha) * (1 - alpha));
-			// Starts at the left so wu icons spaced x_offset * a apart are centred on the player;
+			// Starts at the left so num_weapons icons spaced x_offset * a apart are centred on the player;
 			// with 3 icons and a = 1 the first is 55 pixels left.
-			adj.X = (wu - 1) / 2f * -x_offset * a;
+			adj.X = (num_weapons - 1) / 2f * -x_offset * a;
 			adj.Y = 75;
 
 			for(int i = 0; i < (int)WeaponType.WT_NUM_WEAPON_TYPES; i++) {
